@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Controls;
+using LanviTia.Generic.Business.Model;
+using LanviTia.SolviNia.Business.Model;
+using LanviTia.SolviNia.UI.Properties;
+using System.Windows;
+
+namespace LanviTia.SolviNia.UI.ToolBars
+{
+	/// <summary>
+	/// Interaction logic for ResizeControl.xaml
+	/// </summary>
+	public partial class ResizeControl : UserControl
+	{
+		public ResizeControl()
+		{
+			InitializeComponent();
+			// The default scale is stored as a fraction, so 1.5 shows as 150%; the format "###"
+			// drops any decimals.
+			uiScaleSlider.ToolTip = String.Format("Screen scale factor 67% - 300%. Right click mouse to reset to {0:###}%.",((decimal)(Properties.Settings.Default.DefaultWindowScale * 100)));
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Net.Mail;
+using System.Net;
+using System.Reflection;
+using LanviTia.Generic.Business.Model;
+
+namespace LanviTia.Generic.Business.Services
+{
+    public static class ErrorEmail
+    {
+        /// <summary>
+        /// Static state shared by all callers and never cleared here, so text from earlier errors
+        /// persists unless reassigned.
+        /// </summary>
+        public static string errorMessage;
+        public static string AppName {get; set;}
+        public static void SendError(Exception _ex)
+        {
+            try
+            {
+                var m = new MailMessage();
+                var sc = new SmtpClient();
+
+                // AppName must be set before the first call or ToLower throws, which ends in the
+                // catch below.
+                m.From = new System.Net.Mail.MailAddress(AppName.ToLower() + "@mail.example", AppName + " Error");
+                m.To.Add(new MailAddress(AppName.ToLower() + "error@mail.example", "LanviTia™"));
+                m.Subject = "Error Message";
+                m.IsBodyHtml = false;
+
+                string msg = null;
+                msg += AppName + " Error - Occurred on " + DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString() + Environment.NewLine + Environment.NewLine;
+
+                errorMessage += _ex.Message;
+                if (_ex.InnerException != null)
+                {
+                    errorMessage += _ex.InnerException.Message + Environment.NewLine + Environment.NewLine;
+                    if (_ex.InnerException.InnerException != null)
+                    {
+                        errorMessage += _ex.InnerException.InnerException.Message + Environment.NewLine;
+                    }
+                }
+                msg += errorMessage;
+
+                msg += Environment.NewLine + _ex.StackTrace;
+
+                // Host name lookup and the public address request below run before sending, so a
+                // slow network delays the error email.
+                string _h = Dns.GetHostName();
+                msg += Environment.NewLine + string.Format("Local Machine's Host Name: " + _h);
+
+                // IP Addresses
+                IPHostEntry _e = Dns.GetHostEntry(_h);
+                IPAddress[] _ip = _e.AddressList;
+                for (int i = 0; i < _ip.Length; i++)
+                {
+                    msg += Environment.NewLine + string.Format("IP Address {0}: {1} ", i, _ip[i].ToString());
+                }
+
+                // Internet Address
+                msg += Environment.NewLine + string.Format("Internet Address: {0}", NetworkAddress.GetInternetAddress());
+
+                // Version Number
+                Version _v = Assembly.GetExecutingAssembly().GetName().Version;
+
+                // The version reported is that of the assembly holding this class, not the calling
+                // application.
+                msg += Environment.NewLine + string.Format("Version: v{0}.{1}.{2}.{3}", _v.Major, _v.Minor, _v.Build, _v.Revision);
+
+                // Login Name
+                msg += Environment.NewLine + string.Format("Current Logged UserName: " + Environment.UserName);
+
+                // PC Name
+                msg += Environment.NewLine + string.Format("Local Machine Name: " + Environment.MachineName);
+
+                // OS Version
+                msg += Environment.NewLine + string.Format("OS Version: " + Environment.OSVersion.VersionString);
+
+                m.Body = msg;
+                sc.Host = "smtp.gmail.com";
+                sc.Port = 587;
+                PasswordHelper p = new PasswordHelper();
+                // The SMTP password is stored encrypted in code and decrypted only at send time.
+                p.EncryptedPassword = "ENCRYPTED_PASSWORD_PLACEHOLDER";
+                sc.Credentials = new NetworkCredential("noreply@mail.example", p.DecryptWithByteArray());
+                sc.EnableSsl = true;
+                sc.Send(m);
+            }
+            catch (Exception ex)
+            {
+                string msg = null;
+                msg += ex.Message;
+                if (ex.InnerException != null)
+                {
+                    msg += ex.InnerException.Message + Environment.NewLine + Environment.NewLine;
+                    if (ex.InnerException.InnerException != null)
+                    {
+                        msg += ex.InnerException.InnerException.Message + Environment.NewLine;
+                    }
+                }
+                // its been said that its much better to throw exceptions rather than return something like -1
+                // that does not mean anything.
+                throw new NotImplementedException(msg);
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Mail;
+
+
+using LanviTia.Generic.Business.Services;
+using LanviTia.SolviNia.Business.Model;
+
+namespace LanviTia.SolviNia.Business.ReportServices
+{
+    public class SendErrorHelper
+    {
+        /// <summary>
+        /// Sends the failing file's report with one synthetic error, then the internal diagnostics
+        /// only when an exception is given.
+        /// </summary>
+        public static void Send(Company c, Exception e, string message, string cSVFileName, string logoEmail, string processedFullFileName)
+        {
+            List<Error> _e = new List<Error>() 
+            { 
+                new Error 
+                { 
+                    // -20 is the error number shown in the report row for this case.
+                    ErrorNumber = -20, 
+                    ErrorDescription = string.Format(message + " '{0}'.",processedFullFileName),
+                    ErrorType = ErrorTypes.Error
+                } 
+            };
+            // No depot list and depot 0 give the "unknown depot" subject, so the report goes only
+            // to the company Cc addresses.
+            new EmailService().SendReport(c, null, cSVFileName, 0, null, _e, logoEmail);
+            if (e!=null){
+                // Static and shared: SendError appends to this value, so it must be set right
+                // before each call.
+                ErrorEmail.errorMessage = "Error processing file: " + processedFullFileName + Environment.NewLine;
+                ErrorEmail.SendError(e);
+            }
+            
+        }
+    }
+}

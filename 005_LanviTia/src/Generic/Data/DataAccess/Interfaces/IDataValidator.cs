@@ -1,0 +1,8 @@
+namespace LanviTia.Generic.Data.DataAccess.Interfaces
+{
+    interface IDataValidator
+    {
+        object GetMax();
+        object Exists(object value);
+    }
+}

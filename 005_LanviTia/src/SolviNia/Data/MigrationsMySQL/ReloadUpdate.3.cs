@@ -1,0 +1,11 @@
+namespace LanviTia.SolviNia.Data.MigrationsMySQL
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class ReloadUpdate : DbMigration, IMigrationMetadata
+    {
+    }
+}
