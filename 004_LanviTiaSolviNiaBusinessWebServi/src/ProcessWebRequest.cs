@@ -277,7 +277,7 @@ namespace LanviTia.SolviNia.Business.WebServices
                     // was.
                     _tr.ProcessStatus = 1;
 
-                    EmailWebService e1 = new EmailWebService();
+                    ReportServices.EmailService e1 = new ReportServices.EmailService();
                     // int.Parse throws on a non-numeric HaulierNumber. The report is sent before
                     // the file is moved, so if parsing or sending throws, the file stays where it
                     // was.

@@ -187,23 +187,23 @@ namespace LanviTia.Generic.Data.DataAccess
 
         public static string ParseBool(bool value, DatabaseType databaseType)
         {
-            return databaseType == DatabaseType.MySql ? value.ToString() : "'"+value.ToString()+"'";
+            return databaseType == DatabaseType.MySQL ? value.ToString() : "'"+value.ToString()+"'";
         }
 
         public static string ParseFileName(string value, DatabaseType databaseType)
         {
-            return databaseType == DatabaseType.MsSql ? value : value.Replace(@"\", @"\\");
+            return databaseType == DatabaseType.MsSQL ? value : value.Replace(@"\", @"\\");
         }
 
         public static string ParseDateTime(DateTime? datetime, DatabaseType databaseType)
         {
-            string nullRes = "null"; if (databaseType == DatabaseType.MySql) nullRes = "NULL";
+            string nullRes = "null"; if (databaseType == DatabaseType.MySQL) nullRes = "NULL";
             return datetime.HasValue ? "'" + datetime.Value.ToString("yyyy-MM-dd HH:mm:ss") + "'" : nullRes;
         }
 
         public static string ParseInt32(int? i, DatabaseType databaseType)
         {
-            string nullRes = "null"; if (databaseType == DatabaseType.MySql) nullRes = "NULL";
+            string nullRes = "null"; if (databaseType == DatabaseType.MySQL) nullRes = "NULL";
             return i.HasValue ? i.ToString() : nullRes;
         }
 
@@ -212,7 +212,7 @@ namespace LanviTia.Generic.Data.DataAccess
             bool res = false;
             try
             {
-                if (databaseType == DatabaseType.MySql)
+                if (databaseType == DatabaseType.MySQL)
                 {
                     r[field].ToString();
                     if (r[field].GetType().Name.ToString() != "DBNull") res = true;

@@ -2,7 +2,7 @@ using System.Data.Entity.Migrations;
     
     namespace LanviTia.SolviNia.Data.MigrationsMySQL
     {
-        public partial class ReloadUpdate : DbMigration
+        public class ReloadUpdate5 : DbMigration
         {
             /// <summary>
             /// Up creates five tables in the solvinia schema, each keyed by an auto-increment int

@@ -53,7 +53,7 @@ namespace LanviTia.Generic.Data.DataAccess.Common
                         @"INSERT INTO Users ( FirstName, LastName, Email, Password, PasswordHint, IsDeleted)
                                   VALUES
                                   ( '" + firstName + "','" + lastName + "','" + email + "','" + password + "','" +
-                        passwordHint + "' , " + GetCloudData.ParseBool(sh.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySql ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                        passwordHint + "' , " + GetCloudData.ParseBool(sh.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
@@ -65,7 +65,7 @@ namespace LanviTia.Generic.Data.DataAccess.Common
 
         private static string EscapeText(string value, DatabaseType databaseType)
         {
-            if (databaseType == DatabaseType.MySql)
+            if (databaseType == DatabaseType.MySQL)
             {
                 value = value.Replace(@"\", @"\\");
             }

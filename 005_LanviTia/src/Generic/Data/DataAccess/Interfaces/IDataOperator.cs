@@ -3,7 +3,7 @@ using LanviTia.Generic.Business.Model;
 
 namespace LanviTia.Generic.Data.DataAccess.Interfaces
 {
-    interface IDataOperator
+    public interface IDataOperator
     {
         void Populate(IDataReader r, object value,DatabaseType databaseType);
         object GetData(IDataReader r,DatabaseType databaseType);

@@ -1,6 +1,6 @@
 namespace LanviTia.Generic.Data.DataAccess.Interfaces
 {
-    interface IDataValidator
+    public interface IDataValidator
     {
         object GetMax();
         object Exists(object value);

@@ -53,6 +53,37 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
         }
 
         /// <summary>
+        /// Depots that still have unloads to reload; the SQL text comes from Depots.
+        /// </summary>
+        public static ObservableCollection<Depot> GetReloadDepots()
+        {
+            ObservableCollection<Depot> _depots = null;
+            try
+            {
+                using (SqlConnection _conn = new SqlConnection(MsSQLConnection.Connect().ConnectionString))
+                {
+                    _conn.Open();
+                    using (SqlCommand _cmd = new SqlCommand(new Depots().GetReloadDepots(), _conn))
+                    {
+                        using (SqlDataReader _reader = _cmd.ExecuteReader())
+                        {
+                            _depots = new ObservableCollection<Depot>();
+                            if (_reader.HasRows)
+                            {
+                                new Depots().Populate(_reader, _depots, DatabaseType.MsSQL);
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message, ex.InnerException);
+            }
+            return _depots;
+        }
+
+        /// <summary>
         /// Return a depot with the maximum depot number
         /// </summary>
         public static Depot GetMaxNumber()

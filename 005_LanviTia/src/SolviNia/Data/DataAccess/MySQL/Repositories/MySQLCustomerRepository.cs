@@ -38,7 +38,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         _customers = new ObservableCollection<Customer>();
                         if (reader.HasRows)
                         {
-                            new Customers().Populate(reader, _customers, DatabaseType._MySql);
+                            new Customers().Populate(reader, _customers, DatabaseType.MySQL);
                         }
                     }
                 }
@@ -141,7 +141,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                     {
                         MySqlCommand cmd = con.CreateCommand();
                         System.Text.StringBuilder bld = new System.Text.StringBuilder();
-                        new Customers().Update(bld, c, DatabaseType._MySql);
+                        new Customers().Update(bld, c, DatabaseType.MySQL);
                         cmd.CommandText = bld.ToString();
                         // An ID of 0 marks a new record. The generated statement is then expected
                         // to return the new key in the first column of its first row, and that

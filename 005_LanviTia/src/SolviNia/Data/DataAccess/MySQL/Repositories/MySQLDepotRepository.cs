@@ -36,7 +36,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         _depots = new ObservableCollection<Depot>();
                         if (reader.HasRows)
                         {
-                            new Depots().Populate(reader, _depots, DatabaseType._MySql);
+                            new Depots().Populate(reader, _depots, DatabaseType.MySQL);
                         }
                     }
                 }
@@ -135,7 +135,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                     {
                         MySqlCommand cmd = con.CreateCommand();
                         System.Text.StringBuilder bld = new System.Text.StringBuilder();
-                        new Depots().Update( bld, d, DatabaseType._MySql );
+                        new Depots().Update( bld, d, DatabaseType.MySQL );
                         cmd.CommandText = bld.ToString();
                         // For a new depot, the generated statement must return the new key as the
                         // first column, and that value sets DepotID.
@@ -185,7 +185,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         _depots = new ObservableCollection<Depot>();
                         if (reader.HasRows)
                         {
-                            new Depots().Populate(reader, _depots, DatabaseType._MySql);
+                            new Depots().Populate(reader, _depots, DatabaseType.MySQL);
                         }
                     }
                 }

@@ -36,7 +36,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         _c = new ObservableCollection<ErrorCode>();
                         if ( reader.HasRows )
                         {
-                            new ErrorCodes().Populate( reader, _c, DatabaseType._MySql );
+                            new ErrorCodes().Populate( reader, _c, DatabaseType.MySQL );
                         }
                     }
                 }
@@ -63,7 +63,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                     {
                         MySqlCommand cmd = con.CreateCommand();
                         System.Text.StringBuilder bld = new System.Text.StringBuilder();
-                        new ErrorCodes().Update( bld, e, DatabaseType._MySql );
+                        new ErrorCodes().Update( bld, e, DatabaseType.MySQL );
                         cmd.CommandText = bld.ToString();
                         // An ID of 0 means insert. The generated SQL is expected to return the new
                         // key in the first column of its first row.

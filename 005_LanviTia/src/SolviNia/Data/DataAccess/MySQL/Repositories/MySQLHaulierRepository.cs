@@ -36,7 +36,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         _h = new ObservableCollection<Haulier>();
                         if (reader.HasRows)
                         {
-                            new Hauliers().Populate(reader, _h, DatabaseType._MySql);
+                            new Hauliers().Populate(reader, _h, DatabaseType.MySQL);
                         }
                     }
                 }
@@ -63,7 +63,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                     {
                         MySqlCommand cmd = con.CreateCommand();
                         System.Text.StringBuilder bld = new System.Text.StringBuilder();
-                        new Hauliers().Update( bld, h, DatabaseType._MySql );
+                        new Hauliers().Update( bld, h, DatabaseType.MySQL );
                         cmd.CommandText = bld.ToString();
                         // An ID of 0 means insert. The generated SQL is expected to return the new
                         // key in the first column of its first row.

@@ -67,7 +67,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         //Tour Requests
                         MySqlCommand cmd = con.CreateCommand();
                         System.Text.StringBuilder bld = new System.Text.StringBuilder();
-                        new TourRequests().Update( bld, tr, DatabaseType._MySql );
+                        new TourRequests().Update( bld, tr, DatabaseType.MySQL );
                         cmd.CommandText = bld.ToString();
                         // A new request must get its ID before the loops below, because each route
                         // and unload copies that ID.
@@ -97,7 +97,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             // The parent ID is assigned here, overwriting any value the route
                             // already held.
                             r.TourRequestID = tr.TourRequestID;
-                            new Routes().Update( bldd, r, DatabaseType._MySql );
+                            new Routes().Update( bldd, r, DatabaseType.MySQL );
                             cmd.CommandText = bldd.ToString();
                             if ( r.RouteID == 0 )
                             {
@@ -125,7 +125,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             System.Text.StringBuilder bldd = new System.Text.StringBuilder();
                             // Unloads take the parent ID the same way as routes.
                             u.TourRequestID = tr.TourRequestID;
-                            new Unloads().Update( bldd, u, DatabaseType._MySql );
+                            new Unloads().Update( bldd, u, DatabaseType.MySQL );
                             cmd.CommandText = bldd.ToString();
                             if ( u.UnloadID == 0 )
                             {

@@ -38,6 +38,16 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
         }
 
         /// <summary>
+        /// Depots with a tour request that still has an unload to reload (RecievingCustNo 0), as
+        /// Depots.GetReloadDepots selects them for the raw stores.
+        /// </summary>
+        public IQueryable<Depot> GetReloadDepots()
+        {
+            return dc.Depots.AsNoTracking().Where(d => dc.TourRequests.Any(t => t.DepotID == d.DepotID
+                && dc.Unloads.Any(u => u.TourRequestID == t.TourRequestID && u.RecievingCustNo == 0)));
+        }
+
+        /// <summary>
         /// True if another depot (different ID) already uses the same Number.
         /// </summary>
         public bool DuplicatesExist(Depot _d)

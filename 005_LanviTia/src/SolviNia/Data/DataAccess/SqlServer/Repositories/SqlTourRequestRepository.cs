@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data.Entity;
 using LanviTia.SolviNia.Business.Model;
+using LanviTia.SolviNia.Business.Model.Common;
 using System.Transactions;
 using LanviTia.Generic.Data.DataAccess;
 using LanviTia.SolviNia.Business.WebServices;

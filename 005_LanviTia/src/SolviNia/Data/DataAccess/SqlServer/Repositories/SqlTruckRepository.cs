@@ -1,7 +1,5 @@
 using LanviTia.Generic.Business.Model;
 using LanviTia.SolviNia.Business.Model;
-using LanviTia.SolviNia.Business.Model.ViewModels;
-using LanviTia.SolviNia.Data.DataAccess.SqlServer.Common.SqlQueries;
 using System;
 using System.Data.Entity;
 using System.Linq;

@@ -1,5 +1,4 @@
 using LanviTia.SolviNia.Business.Model;
-using LanviTia.SolviNia.Business.Model.ViewModels;
 using System.Data.Entity;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using LanviTia.SolviNia.Business.Model;
-using LanviTia.SolviNia.Business.Model.ViewModels;
 using LanviTia.Generic.Business.Model;
 using System;
 using System.Data.Entity;

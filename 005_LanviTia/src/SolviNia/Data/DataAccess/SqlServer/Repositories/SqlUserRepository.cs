@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LanviTia.SolviNia.Data.DataAccess.SqlServer.Common.SqlQueries;
 using LanviTia.Generic.Business.Model;
 
 namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories

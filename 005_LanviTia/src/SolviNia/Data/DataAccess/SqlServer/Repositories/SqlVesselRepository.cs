@@ -1,4 +1,3 @@
-using LanviTia.SolviNia.Data.DataAccess.SqlServer.Common.SqlQueries;
 using LanviTia.SolviNia.Business.Model;
 using System;
 using System.Linq;

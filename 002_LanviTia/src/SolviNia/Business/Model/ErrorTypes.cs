@@ -1,0 +1,8 @@
+namespace LanviTia.SolviNia.Business.Model
+{
+    public enum ErrorTypes
+    {
+        Error,
+        Warning
+    }
+}
