@@ -102,7 +102,7 @@ namespace LanviTia.Generic.Infastructure.UserControls
             // starts.
             if (temp.Text.Length > 0)
             {
-                Validation.ClearInvalid(temp.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(temp.GetBindingExpression(TextBox.TextProperty));
             }
         }
 
