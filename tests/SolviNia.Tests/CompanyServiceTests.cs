@@ -21,11 +21,11 @@ namespace SolviNia.Tests
             };
             var service = new CompanyService(true);
 
-            int id = service.Save(company);
+            Assert.Equal(1, service.Save(company));
 
-            Assert.True(id > 0);
+            Assert.True(company.CompanyID > 0);
             Company stored = service.GetCompany();
-            Assert.Equal(id, stored.CompanyID);
+            Assert.Equal(company.CompanyID, stored.CompanyID);
             Assert.Equal("O'Brien Haulage", stored.Name);
             Assert.Equal(@"C:\Import\", stored.ImportFileLocate);
             Assert.Equal(2525, stored.SMTPPort);
@@ -36,10 +36,10 @@ namespace SolviNia.Tests
 
             stored.Name = "Renamed Haulage";
             stored.SMTPSsl = true;
-            service.Save(stored);
+            Assert.Equal(1, service.Save(stored));
 
             Company updated = service.GetCompany();
-            Assert.Equal(id, updated.CompanyID);
+            Assert.Equal(company.CompanyID, updated.CompanyID);
             Assert.Equal("Renamed Haulage", updated.Name);
             Assert.True(updated.SMTPSsl);
         }
