@@ -13,10 +13,10 @@ namespace LanviTia.SolviNia.Business.WebServices.HaulierData
     [ServiceContract(Namespace = "urn:LanviTia:SolviNia:HaulierData", ConfigurationName = "HaulierData.MRMI00015_HaulierData_OB")]
     public interface MRMI00015_HaulierData_OB
     {
-        [OperationContract]
+        [OperationContract(Action = "urn:LanviTia:SolviNia:HaulierData/MRMI00015_HaulierData_IB", ReplyAction = "urn:LanviTia:SolviNia:HaulierData/MRMI00015_HaulierData_IBResponse")]
         MRMI00015_HaulierData_IBResponse MRMI00015_HaulierData_IB(MRMI00015_HaulierData_IBRequest request);
 
-        [OperationContract]
+        [OperationContract(Action = "urn:LanviTia:SolviNia:HaulierData/MRMI00015_HaulierData_IB", ReplyAction = "urn:LanviTia:SolviNia:HaulierData/MRMI00015_HaulierData_IBResponse")]
         Task<MRMI00015_HaulierData_IBResponse> MRMI00015_HaulierData_IBAsync(MRMI00015_HaulierData_IBRequest request);
     }
 

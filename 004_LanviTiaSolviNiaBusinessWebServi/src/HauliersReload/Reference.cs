@@ -12,7 +12,7 @@ namespace LanviTia.SolviNia.Business.WebServices.HauliersReload
     [ServiceContract(Namespace = "urn:LanviTia:SolviNia:HauliersReload", ConfigurationName = "HauliersReload.MRMI00015_HauliersReload_OB")]
     public interface MRMI00015_HauliersReload_OB
     {
-        [OperationContract]
+        [OperationContract(Action = "urn:LanviTia:SolviNia:HauliersReload/MRMI00015_HauliersReload_OB", ReplyAction = "urn:LanviTia:SolviNia:HauliersReload/MRMI00015_HauliersReload_OBResponse")]
         Task<MRMI00015_HauliersReload_OBResponse> MRMI00015_HauliersReload_OBAsync(MRMI00015_HauliersReload_OBRequest request);
     }
 
