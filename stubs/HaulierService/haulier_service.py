@@ -15,7 +15,7 @@ stand-in is started with gets 401. A known caller's request is read and answered
     2  the TransshipTankerRegNumber is not the known tanker's registration
     4  the AcceptedLiters are more than the UnloadLitres
 
-Usage: haulier_service.py --user NAME --password SECRET [--port 8765] [--tanker ID=REG ...]
+Usage: haulier_service.py --user NAME --password SECRET [--port 8080] [--tanker ID=REG ...]
 """
 import argparse
 import base64
@@ -111,7 +111,7 @@ def main():
     parser = argparse.ArgumentParser()
     parser.add_argument("--user", required=True)
     parser.add_argument("--password", required=True)
-    parser.add_argument("--port", type=int, default=8765)
+    parser.add_argument("--port", type=int, default=8080)
     parser.add_argument("--tanker", action="append", default=[], help="a known tanker as ID=REGISTRATION")
     args = parser.parse_args()
     server = http.server.ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
