@@ -4,6 +4,10 @@ using LanviTia.Generic.Data.DataAccess.MsSQL;
 using LanviTia.Generic.Data.DataAccess.MySQL;
 using LanviTia.SolviNia.Data.DataAccess;
 using MySql.Data.MySqlClient;
+using Xunit;
+
+// The tests share one database and clear the tables they use, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SolviNia.Tests
 {

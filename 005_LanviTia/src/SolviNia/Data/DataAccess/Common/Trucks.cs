@@ -44,14 +44,14 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
             Truck truck = value as Truck;
             if (truck.HasChanges)
             {
-                truck.RegNumber = truck.RegNumber.Replace("'", "''");
+                string regNumber = truck.RegNumber.Replace("'", "''");
                 if (truck.TruckID == 0)
                 {
-                    sb.AppendLine("INSERT INTO Trucks (TankerIdNumber, RegNumber, IsDeleted) \r\n             VALUES\r\n             (" + truck.TankerIdNumber.ToString() + " ,'" + truck.RegNumber + "', " + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                    sb.AppendLine("INSERT INTO Trucks (TankerIdNumber, RegNumber, IsDeleted) \r\n             VALUES\r\n             (" + truck.TankerIdNumber.ToString() + " ,'" + regNumber + "', " + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
-                    sb.AppendLine("UPDATE Trucks SET TankerIdNumber= " + truck.TankerIdNumber.ToString() + " ,RegNumber='" + truck.RegNumber + "',IsDeleted=" + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + " WHERE TruckID=" + truck.TruckID.ToString() + ";");
+                    sb.AppendLine("UPDATE Trucks SET TankerIdNumber= " + truck.TankerIdNumber.ToString() + " ,RegNumber='" + regNumber + "',IsDeleted=" + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + " WHERE TruckID=" + truck.TruckID.ToString() + ";");
                 }
             }
         }

@@ -46,14 +46,14 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
             Vessel vessel = value as Vessel;
             if (vessel.HasChanges)
             {
-                vessel.VesselName = vessel.VesselName.Replace("'", "''");
+                string vesselName = vessel.VesselName.Replace("'", "''");
                 if (vessel.VesselID == 0)
                 {
-                    sb.AppendLine("INSERT INTO Vessels (TransshipTankerId, VesselName,VesselCapacity,IsDeleted) \r\n             VALUES\r\n             (" + vessel.TransshipTankerId.ToString() + " ,'" + vessel.VesselName + "', " + vessel.VesselCapacity.ToString() + " , " + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                    sb.AppendLine("INSERT INTO Vessels (TransshipTankerId, VesselName,VesselCapacity,IsDeleted) \r\n             VALUES\r\n             (" + vessel.TransshipTankerId.ToString() + " ,'" + vesselName + "', " + vessel.VesselCapacity.ToString() + " , " + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
-                    sb.AppendLine("UPDATE Vessels SET TransshipTankerId = " + vessel.TransshipTankerId.ToString() + " ,VesselName='" + vessel.VesselName + "',VesselCapacity=" + vessel.VesselCapacity.ToString() + " ,IsDeleted=" + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + " WHERE VesselID=" + vessel.VesselID.ToString() + ";");
+                    sb.AppendLine("UPDATE Vessels SET TransshipTankerId = " + vessel.TransshipTankerId.ToString() + " ,VesselName='" + vesselName + "',VesselCapacity=" + vessel.VesselCapacity.ToString() + " ,IsDeleted=" + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + " WHERE VesselID=" + vessel.VesselID.ToString() + ";");
                 }
             }
         }

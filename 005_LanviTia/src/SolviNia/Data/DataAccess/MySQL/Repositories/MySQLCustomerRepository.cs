@@ -64,7 +64,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                 {
                     MySqlCommand cmd = con.CreateCommand();
                     // MAX over an empty table returns a single NULL row, which arrives here as an
-                    // empty string and becomes 0.
+                    // empty string and gives no customer.
                     cmd.CommandText = "SELECT MAX(CustNumber) FROM Customers";
                     con.Open();
                     using (MySqlDataReader reader = cmd.ExecuteReader())
@@ -79,7 +79,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                                 if (!string.IsNullOrEmpty(reader[0].ToString()))
                                     _c.CustNumber = short.Parse(reader[0].ToString());
                                 else
-                                    _c.CustNumber = 0;
+                                    _c = null;
 
                                 break;
                             }

@@ -57,7 +57,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
 
         #region #origtruckql
         /// <summary>This will get the highest tanker id number stored for the trucks</summary> 
-        /// <returns>Returns a Truck holding the highest tanker id number, or 0 when there is none</returns> 
+        /// <returns>Returns a Truck holding the highest tanker id number, or null when there is none</returns> 
         #endregion
         public static Truck GetMaxTankerIdNumber()
         {
@@ -80,10 +80,10 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             foreach (object obj in reader)
                             {
                                 // A NULL maximum reads back as an empty string, which is taken to
-                                // mean no tanker id is in use and becomes 0.
+                                // mean no tanker id is in use, so no truck is returned.
                                 if (string.IsNullOrEmpty(reader[0].ToString()))
                                 {
-                                    truck.TankerIdNumber = 0;
+                                    truck = null;
                                 }
                                 else
                                 {

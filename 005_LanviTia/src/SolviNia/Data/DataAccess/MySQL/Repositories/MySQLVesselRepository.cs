@@ -104,10 +104,10 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         {
                             foreach (object obj in reader)
                             {
-                                // A NULL maximum reads as an empty string and is stored as 0.
+                                // A NULL maximum reads as an empty string, and no vessel is returned.
                                 if (string.IsNullOrEmpty(reader[0].ToString()))
                                 {
-                                    vessel.TransshipTankerId = 0;
+                                    vessel = null;
                                 }
                                 else
                                 {
