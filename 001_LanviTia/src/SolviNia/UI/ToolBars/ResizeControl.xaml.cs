@@ -19,5 +19,19 @@ namespace LanviTia.SolviNia.UI.ToolBars
 			// drops any decimals.
 			uiScaleSlider.ToolTip = String.Format("Screen scale factor 67% - 300%. Right click mouse to reset to {0:###}%.",((decimal)(Properties.Settings.Default.DefaultWindowScale * 100)));
 		}
+
+		/// <summary>
+		/// The up-down box shows the slider's scale as a whole percentage; each follows the other.
+		/// </summary>
+		private void uiScaleSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+		{
+			uiIntergerUpDown.Value = (int)Math.Round(e.NewValue * 100);
+		}
+
+		private void uiIntergerUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+		{
+			if (uiIntergerUpDown.Value.HasValue)
+				uiScaleSlider.Value = uiIntergerUpDown.Value.Value / 100.0;
+		}
 	}
 }

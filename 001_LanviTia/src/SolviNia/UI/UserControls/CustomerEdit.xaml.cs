@@ -117,7 +117,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
             // the lost-focus handler.
             if(txtBox.Text.Length > 0) {
                 //Trigger validation to remove the error rule on the textbox.
-                Validation.ClearInvalid(txtBox.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(txtBox.GetBindingExpression(TextBox.TextProperty));
             }
         }
 

@@ -186,7 +186,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
             // As in the customer control, sender is cast without a null check.
             if(txtBox.Text.Length > 0) {
                 //Trigger validation to remove the error rule on the textbox.
-                Validation.ClearInvalid(txtBox.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(txtBox.GetBindingExpression(TextBox.TextProperty));
             }
         }
 

@@ -157,7 +157,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             cTextBox ctb = sender as cTextBox;
             // Typing anything clears a "required" error raised earlier by an empty field.
             if (ctb.Text.Length > 0)
-                Validation.ClearInvalid(ctb.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(ctb.GetBindingExpression(TextBox.TextProperty));
         }
 
         private void cTextBox_LostFocus(object sender, RoutedEventArgs e)

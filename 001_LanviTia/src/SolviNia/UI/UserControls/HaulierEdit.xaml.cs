@@ -143,7 +143,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             cTextBox ctb = sender as cTextBox;
             // Any text clears an earlier validation error on the field.
             if (ctb.Text.Length > 0)
-                Validation.ClearInvalid(ctb.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(ctb.GetBindingExpression(TextBox.TextProperty));
         }
 
         private void cTextBox_LostFocus(object sender, RoutedEventArgs e)

@@ -191,7 +191,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             {
                 // Any text clears the error mark at once; the binding validates again on the next
                 // update.
-                Validation.ClearInvalid(cTextBox.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(cTextBox.GetBindingExpression(TextBox.TextProperty));
             }
         }
         #endregion

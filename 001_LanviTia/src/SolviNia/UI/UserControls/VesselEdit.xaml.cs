@@ -160,7 +160,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             // next update.
             if (textBox.Text.Length > 0)
             {
-                Validation.ClearInvalid(textBox.GetBindingExpression(TextBox.TextProperty));
+                System.Windows.Controls.Validation.ClearInvalid(textBox.GetBindingExpression(TextBox.TextProperty));
             }
 
         }

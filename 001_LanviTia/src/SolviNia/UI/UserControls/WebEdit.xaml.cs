@@ -24,6 +24,8 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using TourRequest = LanviTia.SolviNia.Business.WebServices.HaulierData.TourRequest;
+using OrgReloadInfo = LanviTia.SolviNia.Business.WebServices.HauliersReload.OrgReloadInfo;
 
 namespace LanviTia.SolviNia.UI.UserControls
 {

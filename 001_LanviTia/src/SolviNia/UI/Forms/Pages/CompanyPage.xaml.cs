@@ -11,7 +11,6 @@ using LanviTia.Generic.Data.DataAccess;
 using LanviTia.Generic.Infastructure.Commands;
 using LanviTia.SolviNia.UI.UserControls;
 using LanviTia.SolviNia.UI.Properties;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 
 namespace LanviTia.SolviNia.UI.Forms.Pages

@@ -2162,7 +2162,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             BindingExpression exp = this.userEdit.password.GetBindingExpression(LanviTia.Generic.Infastructure.PasswordBoxAssistant.BoundPassword);
             if (exp.HasError)
             {
-                Validation.ClearInvalid(exp);
+                System.Windows.Controls.Validation.ClearInvalid(exp);
             }
         }
         private void removeConfirmPasswordError()
@@ -2170,7 +2170,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             BindingExpression exp = this.userEdit.confirmPassword.GetBindingExpression(LanviTia.Generic.Infastructure.PasswordBoxAssistant.BoundPassword);
             if (exp.HasError)
             {
-                Validation.ClearInvalid(exp);
+                System.Windows.Controls.Validation.ClearInvalid(exp);
             }
         }
         /// <summary>

@@ -1,0 +1,48 @@
+using System.Collections;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using LanviTia.SolviNia.UI.Forms.Pages;
+
+namespace LanviTia.SolviNia.UI.UserControls
+{
+    /// <summary>
+    /// Interaction logic for CustomerDataGrid.xaml
+    /// </summary>
+    public partial class CustomerDataGrid : UserControl
+    {
+        /// <summary>
+        /// The customers shown in customerDataGrid, which follows this property and keeps its selection as
+        /// the view's current item.
+        /// </summary>
+        public IEnumerable ItemsSource
+        {
+            get { return (IEnumerable)GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(CustomerDataGrid));
+
+        /// <summary>
+        /// The view over customerDataGrid's items, set by the edit control once the list has loaded.
+        /// </summary>
+        public ListCollectionView View { get; set; }
+
+        /// <summary>
+        /// Set by the hosting page while a row is added or edited; the page reads it back to
+        /// decide which commands apply.
+        /// </summary>
+        public bool IsEditingRow { get; set; }
+
+        /// <summary>
+        /// The Preferences page hosting this grid, set by the launcher.
+        /// </summary>
+        public PreferencePage Page { get; set; }
+
+        public CustomerDataGrid()
+        {
+            InitializeComponent();
+        }
+    }
+}
