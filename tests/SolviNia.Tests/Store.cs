@@ -6,7 +6,7 @@ using LanviTia.SolviNia.Data.DataAccess;
 using MySql.Data.MySqlClient;
 using Xunit;
 
-// The tests share one database, so they run one at a time.
+// The tests share one database and clear the tables they use, so they run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SolviNia.Tests
