@@ -18,7 +18,7 @@ namespace SolviNia.Tests
     /// </summary>
     public class EmailServiceTests
     {
-        private const string Inbox = "/tmp/solvinia-smtp";
+        internal const string Inbox = "/tmp/solvinia-smtp";
 
         public EmailServiceTests()
         {
@@ -38,7 +38,7 @@ namespace SolviNia.Tests
             };
         }
 
-        private static string Logo()
+        internal static string Logo()
         {
             string path = Path.Combine(Path.GetTempPath(), "solvinia-logo.png");
             File.WriteAllBytes(path, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });

@@ -17,7 +17,6 @@ namespace SolviNia.Tests
     /// </summary>
     public class TourRequestImportTests
     {
-        private const string Inbox = "/tmp/solvinia-smtp";
         private readonly string import = Path.Combine(Path.GetTempPath(), "solvinia-import-" + Guid.NewGuid().ToString("N"));
         private readonly Company company = new Company
         {
@@ -32,7 +31,7 @@ namespace SolviNia.Tests
             Store.Clear("Unloads", "Routes", "TourRequests");
             Directory.CreateDirectory(Path.Combine(import, "Success"));
             Directory.CreateDirectory(Path.Combine(import, "Failed"));
-            foreach (string file in Directory.GetFiles(Inbox))
+            foreach (string file in Directory.GetFiles(EmailServiceTests.Inbox))
             {
                 File.Delete(file);
             }
@@ -42,9 +41,7 @@ namespace SolviNia.Tests
         {
             string file = Path.Combine(import, tour.CSVFilename + ".csv");
             File.WriteAllText(file, "tour");
-            string logo = Path.Combine(import, "logo.png");
-            File.WriteAllBytes(logo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-            return new TourRequestService(true).Save(tour, company, importErrors, depots, tour.CSVFilename, logo, file, import, false);
+            return new TourRequestService(true).Save(tour, company, importErrors, depots, tour.CSVFilename, EmailServiceTests.Logo(), file, import, false);
         }
 
         [Fact]
@@ -60,7 +57,7 @@ namespace SolviNia.Tests
             Assert.Equal(0, tour.ProcessStatus);
             Assert.True(File.Exists(Path.Combine(import, "Success", "tour-ok.solvinia")));
             Assert.False(File.Exists(Path.Combine(import, "tour-ok.csv")));
-            Assert.Empty(Directory.GetFiles(Inbox));
+            Assert.Empty(Directory.GetFiles(EmailServiceTests.Inbox));
         }
 
         [Fact]
@@ -82,7 +79,7 @@ namespace SolviNia.Tests
             Assert.Equal(new[] { 1, 3, 5 }, tour.Errors.Select(e => e.ErrorNumber));
             Assert.True(File.Exists(Path.Combine(import, "Failed", "tour-bad.csv")));
             Assert.False(File.Exists(Path.Combine(import, "tour-bad.csv")));
-            MimeMessage mail = MimeMessage.Load(Directory.GetFiles(Inbox).Single());
+            MimeMessage mail = MimeMessage.Load(Directory.GetFiles(EmailServiceTests.Inbox).Single());
             Assert.Equal("cork@depot.test", mail.To.Mailboxes.Single().Address);
             Assert.Contains("tour-bad.csv", mail.HtmlBody);
         }
