@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -28,6 +29,9 @@ namespace LanviTia.SolviNia.UI.UserControls
         public ErrorCodeEdit()
         {
             InitializeComponent();
+            // The error numbers are listed as ints so the selection matches the record's int
+            // ErrorNumber; the page casts the selection back to ErrorDescription.
+            cboErrorNumber.ItemsSource = Enum.GetValues(typeof(ErrorDescription)).Cast<int>().ToList();
 
             bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(bw_DoWork);
