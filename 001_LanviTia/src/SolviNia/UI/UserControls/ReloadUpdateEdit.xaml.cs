@@ -14,12 +14,14 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
 
         /// <summary>
-        /// The reload may be sent once a depot, a haulier and the delivery date and time are chosen.
+        /// The reload may be sent once a depot, a haulier, a customer and the delivery date and time
+        /// are chosen.
         /// </summary>
         public bool Save_Helper()
         {
             return cboDepots.SelectedItem != null
                 && cboHauliers.SelectedItem != null
+                && cboCustomers.SelectedItem != null
                 && conDeliveryDate.SelectedDate.HasValue
                 && conDeliveryTime.Value.HasValue;
         }

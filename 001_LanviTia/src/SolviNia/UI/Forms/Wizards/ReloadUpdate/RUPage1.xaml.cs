@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Data.Entity;
 using LanviTia.Generic.Infastructure.CustomClasses;
@@ -48,6 +49,22 @@ namespace LanviTia.SolviNia.UI.Forms.Wizards.ReloadUpdate
                   wf.Show();
               }
          }
+
+        /// <summary>
+        /// Loads the unloads of the chosen vessel into the second page, whose list must have items
+        /// before the launcher offers Next. The vessels arrive late: if the wizard was left before
+        /// then, the launcher has dropped the second page.
+        /// </summary>
+        private void vesselNumberDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Vessel vessel = vesselNumberDataGridUC.vesselNumberDataGrid.SelectedItem as Vessel;
+            if (vessel != null && Mlf.RuPage2 != null)
+            {
+                Mlf.RuPage2.VesselID = vessel.VesselID;
+                ObjectDataProvider unloads = Mlf.RuPage2.Resources["unloadObjectDataProvider"] as ObjectDataProvider;
+                unloads.MethodParameters[0] = vessel.VesselID;
+            }
+        }
 
         /// <summary>
         /// Runs when the vessel provider delivers data: drops the wait notice, re-enables the page
