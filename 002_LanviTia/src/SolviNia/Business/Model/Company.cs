@@ -1,10 +1,12 @@
 using LanviTia.Generic.Business.Model;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace LanviTia.SolviNia.Business.Model
 {
     /// <summary>
     /// The one company record: its own details, the haulier web-service and SMTP settings.
     /// </summary>
+    [Table("Company")]
     public class Company : ModelBase
     {
         private int companyID;

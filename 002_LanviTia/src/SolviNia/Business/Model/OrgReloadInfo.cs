@@ -1,7 +1,9 @@
 using LanviTia.Generic.Business.Model;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace LanviTia.SolviNia.Business.Model
 {
+    [Table("OrgReloadInfos")]
     public class OrgReloadInfo : ModelBase
     {
         private int orgReloadInfoID;

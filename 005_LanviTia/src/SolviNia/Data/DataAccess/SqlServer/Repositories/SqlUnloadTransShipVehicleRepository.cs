@@ -53,6 +53,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
             {
                 try
                 {
+                    // The unload (with the tour request and depot read through it) is already
+                    // stored: attached unchanged, it is not inserted again with the vehicle.
+                    dc.Unloads.Attach(u.Unload);
                     dc.Entry(u).State = EntityState.Added;
                     dc.SaveChanges();
                     // Entity Framework fills in the generated key during SaveChanges, so the new
