@@ -43,5 +43,25 @@ namespace SolviNia.Tests
             Assert.Equal("Renamed Haulage", updated.Name);
             Assert.True(updated.SMTPSsl);
         }
+
+        [Fact]
+        public void SaveStoresFirstCompanyWithoutImportLocation()
+        {
+            // As the Company page's Add_Helper makes it: no screen sets ImportFileLocate.
+            Store.Clear("Company");
+            var company = new Company
+            {
+                Name = "First Haulage", Email = "office@haulage.test", SMTPAddress = "127.0.0.1", SMTPUsername = "reports@haulage.test",
+                SMTPPassword = new PasswordHelper("smtp secret").EncryptedPassword, SMTPPort = 2525, EmailDisclaimer = "", WebAddress = "",
+                WebUsername = "", WebPassword = "", WorkEmail = "", ReloadUpdateAddress = "", ReloadUpdateUsername = "", ReloadUpdatePassword = ""
+            };
+            var service = new CompanyService(true);
+
+            Assert.Equal(1, service.Save(company));
+
+            Company stored = service.GetCompany();
+            Assert.Equal("First Haulage", stored.Name);
+            Assert.Equal("", stored.ImportFileLocate);
+        }
     }
 }

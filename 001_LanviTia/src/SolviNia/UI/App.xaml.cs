@@ -79,6 +79,8 @@ namespace LanviTia.SolviNia.UI
             MainWindow = mainLauncherForm;
             if (Settings.Default.UserLoginModule)
             {
+                // Hidden (not the never-shown Collapsed) lets the login's Cancel close the launcher.
+                mainLauncherForm.Visibility = Visibility.Hidden;
                 new LoginForm(mainLauncherForm).Show();
             }
             else

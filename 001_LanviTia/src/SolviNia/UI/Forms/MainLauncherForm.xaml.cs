@@ -1246,7 +1246,7 @@ namespace LanviTia.SolviNia.UI.Forms
                 FirstName = checkExistsFirstName.ToString(),
                 LastName = checkExistsLastName.ToString(),
                 Email = checkExistsEmail.ToString(),
-                Password = password.DecryptWithByteArray(),
+                Password = password.EncryptedPassword,
                 PasswordHint = checkExistsPasswordHint.ToString(),
             };
             firstUser.UserID = userService.Save(firstUser);

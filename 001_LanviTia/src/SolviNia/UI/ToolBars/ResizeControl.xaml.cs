@@ -15,6 +15,8 @@ namespace LanviTia.SolviNia.UI.ToolBars
 		public ResizeControl()
 		{
 			InitializeComponent();
+			// Hooked once both boxes exist: a XAML handler would run while the up-down is still null.
+			uiScaleSlider.ValueChanged += uiScaleSlider_ValueChanged;
 			// The default scale is stored as a fraction, so 1.5 shows as 150%; the format "###"
 			// drops any decimals.
 			uiScaleSlider.ToolTip = String.Format("Screen scale factor 67% - 300%. Right click mouse to reset to {0:###}%.",((decimal)(Properties.Settings.Default.DefaultWindowScale * 100)));

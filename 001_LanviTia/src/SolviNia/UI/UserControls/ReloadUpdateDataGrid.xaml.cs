@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using LanviTia.SolviNia.UI.Forms;
 
 namespace LanviTia.SolviNia.UI.UserControls
@@ -30,6 +31,15 @@ namespace LanviTia.SolviNia.UI.UserControls
         public ReloadUpdateDataGrid()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A tick is written to the unload at once; the row edit it opened on the view is committed
+        /// once the click or key is handled, so the wizard can refresh the view.
+        /// </summary>
+        private void reloadUpdateDataGrid_SourceUpdated(object sender, DataTransferEventArgs e)
+        {
+            Dispatcher.BeginInvoke((System.Action)(() => reloadUpdateDataGrid.CommitEdit(DataGridEditingUnit.Row, true)));
         }
     }
 }

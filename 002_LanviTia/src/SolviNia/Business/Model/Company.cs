@@ -12,7 +12,7 @@ namespace LanviTia.SolviNia.Business.Model
         private int companyID;
         private string name;
         private string email;
-        private string importFileLocate;
+        private string importFileLocate = string.Empty;
         private string sMTPAddress;
         private string sMTPUsername;
         private string sMTPPassword;

@@ -712,8 +712,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             }
         }
         /// <summary>
-        /// Revert is offered while a row is being added or edited. Cases 7 and 8 set nothing here,
-        /// so CanExecute keeps its default false on those tabs.
+        /// Revert is offered while a row is being added or edited.
         /// </summary>
         private void cmdRevert_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
@@ -731,6 +730,12 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 6:
                     e.CanExecute = (DepotsView != null) && (DepotsView.IsAddingNew || depotDataGridUC.IsEditingRow);
+                    break;
+                case 7:
+                    e.CanExecute = (CustomersView != null) && (CustomersView.IsAddingNew || customerDataGridUC.IsEditingRow);
+                    break;
+                case 8:
+                    e.CanExecute = (HauliersView != null) && (HauliersView.IsAddingNew || haulierDataGridUC.IsEditingRow);
                     break;
                 case 9:
                     e.CanExecute = (usersView != null) && (usersView.IsAddingNew || userDataGridUC.IsEditingRow);
