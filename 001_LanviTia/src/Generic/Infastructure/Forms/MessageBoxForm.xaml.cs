@@ -172,10 +172,12 @@ namespace LanviTia.Generic.Infastructure.Forms
 
         /// <summary>
         /// Closing this dialog while its owner is hidden is cancelled, and the owner is closed
-        /// instead.
+        /// instead. Either way its timer stops, so it cannot close the owner's later boxes.
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (dispatcherTimer != null)
+                dispatcherTimer.Stop();
             if( this.Owner != null && this.Owner.Visibility == Visibility.Hidden )
             {
                 e.Cancel = true;

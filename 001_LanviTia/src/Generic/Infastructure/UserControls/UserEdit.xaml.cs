@@ -118,9 +118,9 @@ namespace LanviTia.Generic.Infastructure.UserControls
 
         private void passwordChangeHelper(object sender)
         {
-            // Only edits typed into the password box count; programmatic sets while unfocused,
-            // such as loading, are ignored.
-            if (password.IsLoaded && password.IsFocused)
+            // Only edits typed into the box that raised the change count; programmatic sets while
+            // unfocused, such as loading, are ignored.
+            if (((PasswordBox)sender).IsLoaded && ((PasswordBox)sender).IsFocused)
             {
                 PasswordChanged = true;
                 PasswordBox tb = sender as PasswordBox;

@@ -54,7 +54,8 @@ namespace LanviTia.Generic.Infastructure.UserControls
             cTextBox tmp = sender as cTextBox;
             object data = e.Data.GetData(DataFormats.Text);
             // Non-text data converts to an empty string, which matches, so such drops go through.
-            Regex regex = new Regex("^[A-Za-z\\s\\-]*$");
+            // Dropped names take the same characters as typed ones.
+            Regex regex = new Regex("^[A-Za-z\\s\\-\\']*$");
             if (!regex.IsMatch(Convert.ToString(data)))
             {
                 System.Media.SystemSounds.Beep.Play();

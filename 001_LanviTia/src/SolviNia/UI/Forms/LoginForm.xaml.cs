@@ -299,10 +299,9 @@ namespace LanviTia.SolviNia.UI.Forms
                     }
                 }
 
-                this.inhibitTextChange = true;
-
                 if (this.dgEmailAutoComplete.SelectedIndex != -1)
                 {
+                    this.inhibitTextChange = true;
                     this.email.Text = ((User)this.dgEmailAutoComplete.SelectedItem).Email;
                     this.email.Select(this.email.Text.ToString().Length, 0);
                 }

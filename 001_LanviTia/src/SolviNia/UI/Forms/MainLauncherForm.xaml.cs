@@ -169,6 +169,8 @@ namespace LanviTia.SolviNia.UI.Forms
 
         private void lcbw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                MessageBoxHelper.ShowOk(this, "The company could not be read." + Environment.NewLine + Environment.NewLine + e.Error.Message, MessageBoxType.Warning);
             wizardButtons.IsEnabled = true;
             FrmManifest.Navigate(startPage);
 
@@ -861,7 +863,13 @@ namespace LanviTia.SolviNia.UI.Forms
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-
+            // A failed search still offers the local and cloud stores.
+            if (e.Error != null)
+            {
+                serverList.Clear();
+                serverList.Add("(LocalDb)");
+                serverList.Add("Cloud");
+            }
         }
 
         private void bw_LicenceCheck_DoWork(object sender, DoWorkEventArgs e)

@@ -49,6 +49,8 @@ namespace LanviTia.SolviNia.UI.UserControls {
             // Runs on the UI thread, so the page's views and grid can be touched here; the cursor
             // is reset even when there is no page.
             if(Page != null) {
+                if(e.Error != null)
+                    MessageBoxHelper.ShowOk(Page.Mlf, "Customers could not be loaded." + System.Environment.NewLine + System.Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 Page.CustomersViewSource = ((CollectionViewSource)(Page.Resources["CustomersViewSource"]));
                 Page.CustomersViewSource.Source = c;
                 // The default view is fetched only after the source is set, so the filter refresh

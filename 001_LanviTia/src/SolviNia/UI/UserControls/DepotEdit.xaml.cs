@@ -47,6 +47,8 @@ namespace LanviTia.SolviNia.UI.UserControls {
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
             // Runs on the UI thread; the cursor is reset even if no page was found.
             if(page != null) {
+                if(e.Error != null)
+                    MessageBoxHelper.ShowOk(page.Mlf, "Depots could not be loaded." + System.Environment.NewLine + System.Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.DepotsViewSource = ((CollectionViewSource)(page.Resources["DepotsViewSource"]));
                 page.DepotsViewSource.Source = d;
 
@@ -79,9 +81,9 @@ namespace LanviTia.SolviNia.UI.UserControls {
 
                 page.disableDataTabs(true);
                 Mouse.OverrideCursor = Cursors.Wait;
-                // There is no IsBusy check here, unlike the customer control, so the load starts
-                // every time the control is loaded.
-                bw.RunWorkerAsync();
+                // A load still running when the control is loaded again is left to finish.
+                if(!bw.IsBusy)
+                    bw.RunWorkerAsync();
 
             } else {
                 mlf = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);

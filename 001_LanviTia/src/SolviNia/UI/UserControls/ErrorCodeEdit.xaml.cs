@@ -46,6 +46,8 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             if (page != null)
             {
+                if (e.Error != null)
+                    MessageBoxHelper.ShowOk(page.Mlf, "Error codes could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.ErrorCodesViewSource = (CollectionViewSource)page.Resources["ErrorCodesViewSource"];
                 page.ErrorCodesViewSource.Source = ocec;
 
@@ -83,9 +85,9 @@ namespace LanviTia.SolviNia.UI.UserControls
             {
                 page.disableDataTabs(true);
                 Mouse.OverrideCursor = Cursors.Wait;
-                // No IsBusy check here, so a second Loaded while a load is still running would
-                // make RunWorkerAsync throw.
-                bw.RunWorkerAsync();
+                // A load still running when Loaded fires again is left to finish.
+                if (!bw.IsBusy)
+                    bw.RunWorkerAsync();
             }
             else
             {

@@ -37,6 +37,8 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             if (Page != null)
             {
+                if (e.Error != null)
+                    MessageBoxHelper.ShowOk(Page.Mlf, "Hauliers could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 Page.HauliersViewSource = (CollectionViewSource)Page.Resources["HauliersViewSource"];
                 Page.HauliersViewSource.Source = h;
 

@@ -27,10 +27,9 @@ namespace LanviTia.SolviNia.UI.UserControls
     public partial class SMTPEdit : System.Windows.Controls.UserControl
     {
         /// <summary>
-        /// The worker is static, so every SMTPEdit instance replaces the one shared worker; a
-        /// second instance's constructor rebinds the handlers used by the first.
+        /// Each SMTPEdit has its own worker, bound to its own handlers.
         /// </summary>
-        public static BackgroundWorker bw;
+        public BackgroundWorker bw;
         public CompanyPage CompanyPage = null;
         private bool valid = false;
 
@@ -65,6 +64,9 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
         private void cmdSMTPTest_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            // A test still running is left to finish; RunWorkerAsync is refused while it runs.
+            if (bw.IsBusy)
+                return;
             // Cleared before each run so a failed or rejected attempt leaves EmailVerified false
             // when the worker completes.
             valid = false;
@@ -73,8 +75,6 @@ namespace LanviTia.SolviNia.UI.UserControls
             mainWindow = (MainLauncherForm)VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
             company = DataContext as Company;
             MessageBoxHelper.ShowOk(mainWindow, "Please wait while the SMTP information is verified.", MessageBoxType.Wait, 2000);
-            // Throws if a previous test is still running, because RunWorkerAsync is refused while
-            // the worker is busy.
             bw.RunWorkerAsync();
         }
         #endregion
@@ -156,7 +156,9 @@ namespace LanviTia.SolviNia.UI.UserControls
                 }));
 
                 // A plain TCP probe first checks that the server answers with an SMTP greeting
-                // before MailKit is used; a refused or unreachable host throws to the catch.
+                // before MailKit is used; a refused or unreachable host throws to the catch. With
+                // SSL checked the greeting only comes after the TLS handshake, so it is not read
+                // here and MailKit checks it.
                 using (TcpClient tcpClient = new TcpClient())
                 {
                     tcpClient.Connect(address, port);
@@ -166,7 +168,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                         {
                             using (StreamReader reader = new StreamReader(networkStream))
                             {
-                                string response = reader.ReadLine();
+                                string response = ssl ? "220" : reader.ReadLine();
                                 // ReadLine returns null if the server closes without a line, which
                                 // makes Contains throw into the catch.
                                 if (response.Contains("220"))
@@ -188,12 +190,12 @@ namespace LanviTia.SolviNia.UI.UserControls
                                         // connect.
                                         client.ServerCertificateValidationCallback = (s, c, h, f) => f == SslPolicyErrors.None;
                                         // Checked means implicit TLS from the first byte;
-                                        // unchecked upgrades with STARTTLS only if the server
-                                        // offers it, otherwise it stays plain.
+                                        // unchecked must upgrade with STARTTLS, and a server
+                                        // that does not offer it fails the test.
                                         if (ssl)
                                             client.Connect(address, port, SecureSocketOptions.SslOnConnect);
                                         else
-                                            client.Connect(address, port, SecureSocketOptions.StartTlsWhenAvailable);
+                                            client.Connect(address, port, SecureSocketOptions.StartTls);
                                         client.Authenticate(new NetworkCredential(username, password));
                                         client.Send(message);
                                         valid = true;

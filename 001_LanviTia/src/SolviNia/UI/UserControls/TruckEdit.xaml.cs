@@ -33,6 +33,8 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             if (page != null)
             {
+                if (e.Error != null)
+                    MessageBoxHelper.ShowOk(page.Mlf, "Trucks could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.TrucksViewSource = ((CollectionViewSource)(page.Resources["TrucksViewSource"]));
                 page.TrucksViewSource.Source = t;
                 // TrucksView must be reassigned after Source changes, because the default view
@@ -78,9 +80,9 @@ namespace LanviTia.SolviNia.UI.UserControls
             {
                 page.disableDataTabs(true);
                 Mouse.OverrideCursor = Cursors.Wait;
-                // Throws if Loaded fires again while a load is still running, as the worker is not
-                // busy-checked.
-                bw.RunWorkerAsync();
+                // A load still running when Loaded fires again is left to finish.
+                if (!bw.IsBusy)
+                    bw.RunWorkerAsync();
             }
             else
                 mlf = (MainLauncherForm)VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
@@ -169,8 +171,8 @@ namespace LanviTia.SolviNia.UI.UserControls
             cTextBox cTB = sender as cTextBox;
             object text = e.Data.GetData(DataFormats.Text);
             Regex regex = new Regex("^[a-zA-Z0-9]*$");
-            // GetData returns null when no text is dropped, which throws on ToString.
-            if ((!regex.IsMatch(text.ToString())) || (text.ToString().Contains(" ")))
+            // Non-text data converts to an empty string, which matches, so the box ignores such drops.
+            if ((!regex.IsMatch(Convert.ToString(text))) || (Convert.ToString(text).Contains(" ")))
             {
                 System.Media.SystemSounds.Beep.Play();
                 e.Handled = true;

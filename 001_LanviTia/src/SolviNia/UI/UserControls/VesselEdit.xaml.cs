@@ -39,6 +39,8 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             if (this.page != null)
             {
+                if (e.Error != null)
+                    MessageBoxHelper.ShowOk(page.Mlf, "Vessels could not be loaded." + System.Environment.NewLine + System.Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 // The list is only handed to the page here, on the UI thread; setting the view
                 // source from DoWork would touch UI objects from the worker thread.
                 this.page.VesselsViewSource = (CollectionViewSource)page.Resources["VesselsViewSource"];
@@ -81,7 +83,9 @@ namespace LanviTia.SolviNia.UI.UserControls
                 // re-enables them.
                 this.page.disableDataTabs(true);
                 Mouse.OverrideCursor = Cursors.Wait;
-                bw.RunWorkerAsync();
+                // A load still running when Loaded fires again is left to finish.
+                if (!bw.IsBusy)
+                    bw.RunWorkerAsync();
             }
             else
             {

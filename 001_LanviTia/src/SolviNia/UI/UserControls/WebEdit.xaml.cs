@@ -181,8 +181,10 @@ namespace LanviTia.SolviNia.UI.UserControls
 				finally
 				{
 					// The client is null when its constructor throws, for example on a malformed
-					// address.
-					if (client != null)
+					// address; a faulted client cannot be closed and is aborted.
+					if (client != null && client.State == CommunicationState.Faulted)
+						client.Abort();
+					else if (client != null)
 						client.Close();
 
 					// These run on success and on failure so the panel is never left disabled with
@@ -206,7 +208,7 @@ namespace LanviTia.SolviNia.UI.UserControls
 			if (InternetGetConnectedState(out Desc, 0))
 			{
 				this.IsEnabled = false;
-				passwordEdit.EditAddMode_Helper(false);
+				reloadUpdatePasswordEdit.EditAddMode_Helper(false);
 				// This sets the same process-wide certificate callback as the web address test, so
 				// running either test leaves the same rule in place.
 				ServicePointManager.ServerCertificateValidationCallback = (sender, nCert, nChain, nErrors) => nErrors == SslPolicyErrors.None;
@@ -237,6 +239,7 @@ namespace LanviTia.SolviNia.UI.UserControls
 						ReloadVehicleIdNumber = "9050",
 						ReloadId = 1
 					};
+					orgReloadList.Add(orgReloadInfo);
 					req.OrgReloadInfos = orgReloadList;
 					client.ClientCredentials.UserName.UserName = reloadUpdateUsername.Text;
 					PasswordHelper ph = new PasswordHelper();
@@ -273,11 +276,13 @@ namespace LanviTia.SolviNia.UI.UserControls
 				}
 				finally
 				{
-					if (client != null)
+					if (client != null && client.State == CommunicationState.Faulted)
+						client.Abort();
+					else if (client != null)
 						client.Close();
 
 					this.IsEnabled = true;
-					passwordEdit.EditAddMode_Helper(true);
+					reloadUpdatePasswordEdit.EditAddMode_Helper(true);
 					Mouse.OverrideCursor = null;
 				}
 			}

@@ -118,6 +118,8 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// </summary>
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {            
+            if (e.Error != null)
+                MessageBoxHelper.ShowOk(Mlf, "Users could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
             usersViewSource.Source = u;
             // usersView is the grid's default view over the same source. The user command checks
             // and the Save and Cancel paths act on this view.
@@ -177,7 +179,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         private CollectionViewSource usersViewSource;
 
         public Company company;
-        private static BackgroundWorker bw;
+        private BackgroundWorker bw;
                
         #endregion
 
@@ -210,9 +212,10 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                 Mlf.resizeControl.Visibility = Visibility.Visible;
             }
 
-            // The user load starts on each Loaded event. RunWorkerAsync throws if the shared
-            // static worker is still busy.
-            bw.RunWorkerAsync();
+            // The user load starts on each Loaded event, unless the page's own load is still
+            // running.
+            if (!bw.IsBusy)
+                bw.RunWorkerAsync();
 
             // MilkHaulier selects the tanker ID band. Trucks take the lower part of a block and
             // vessels the part above it: for value 1, trucks 9001–9399 and vessels 9401–9500. With
@@ -1496,8 +1499,6 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             }
             else
             {
-                // InitialDirectory is set only in the first branch. The fallback folders are
-                // computed but not given to the dialog.
                 userLogoFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"SolviNia\Images");
             }
 
@@ -1506,6 +1507,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                 string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 userLogoFolder = Path.Combine(location, "Images");
             }
+            ofd.InitialDirectory = userLogoFolder;
 
             System.Windows.Forms.DialogResult result;
 

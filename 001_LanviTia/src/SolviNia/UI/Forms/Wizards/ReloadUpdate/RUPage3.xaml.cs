@@ -118,7 +118,9 @@ namespace LanviTia.SolviNia.UI.Forms.Wizards.ReloadUpdate
             }
             finally
             {
-                if (client != null)
+                if (client != null && client.State == CommunicationState.Faulted)
+                    client.Abort();
+                else if (client != null)
                     client.Close();
 
                 this.IsEnabled = true;
