@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
 using LanviTia.Generic.Business.Model;
 using LanviTia.SolviNia.Business.Model;
 using LanviTia.SolviNia.Business.Services;
+using LanviTia.SolviNia.Business.WebServices;
 using MimeKit;
 using Xunit;
 
@@ -20,7 +22,7 @@ namespace SolviNia.Tests
         private readonly string import = Path.Combine(Path.GetTempPath(), "solvinia-import-" + Guid.NewGuid().ToString("N"));
         private readonly Company company = new Company
         {
-            Name = "O'Brien Haulage", Email = "office@haulage.test", SMTPAddress = "127.0.0.1", SMTPPort = 2525, SMTPSsl = false,
+            Name = "O'Brien Haulage", Email = "office@haulage.test", SMTPAddress = "localhost", SMTPPort = 2525, SMTPSsl = false,
             SMTPUsername = "reports@haulage.test", SMTPPassword = new PasswordHelper("smtp secret").EncryptedPassword, EmailDisclaimer = "",
             WebAddress = "http://127.0.0.1:8080/HaulierData", WebUsername = "web", WebPassword = new PasswordHelper("web secret").EncryptedPassword
         };
@@ -73,7 +75,11 @@ namespace SolviNia.Tests
             int id = Import(tour, importErrors);
 
             Assert.False(new TourRequestService(true).Exists("tour-bad"));
-            Assert.Equal(0L, TourRequestServiceTests.Scalar("SELECT COUNT(*) FROM TourRequests WHERE TourRequestID = " + id));
+            Assert.Equal(0L, TourRequestServiceTests.Scalar("SELECT COUNT(*) FROM TourRequests"));
+            // Nothing was stored, so a new import of the tour inserts it again.
+            Assert.Equal(0, id);
+            Assert.Equal(0, tour.TourRequestID);
+            Assert.Equal(0, tour.Unloads.Single().UnloadID);
             Assert.Equal(1, tour.ProcessStatus);
             // The service's errors (unknown tanker, unload without litres) come first, then the import's.
             Assert.Equal(new[] { 1, 3, 5 }, tour.Errors.Select(e => e.ErrorNumber));
@@ -82,6 +88,11 @@ namespace SolviNia.Tests
             MimeMessage mail = MimeMessage.Load(Directory.GetFiles(EmailServiceTests.Inbox).Single());
             Assert.Equal("cork@depot.test", mail.To.Mailboxes.Single().Address);
             Assert.Contains("tour-bad.csv", mail.HtmlBody);
+
+            // A service that cannot be reached: the send's own error comes out.
+            company.WebAddress = "http://127.0.0.1:1/HaulierData";
+            string failed = Path.Combine(import, "Failed", "tour-bad.csv");
+            Assert.IsType<EndpointNotFoundException>(Record.Exception(() => ProcessWebRequest.Update(company, tour, null, depots, "tour-bad", EmailServiceTests.Logo(), failed, import)));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LanviTia.Generic.Data.DataAccess.MySQL;
 using LanviTia.SolviNia.Business.Model;
@@ -57,9 +58,21 @@ namespace SolviNia.Tests
             Store.Clear("Unloads", "Routes", "TourRequests");
             var service = new TourRequestService(true);
             var start = new DateTime(2024, 3, 1, 6, 0, 0);
-            TourRequest tour = NewTour(@"C:\Import\tour 1.csv", 4, NewUnload(null, start), NewUnload(null, start.AddHours(3)));
-
-            int id = service.Save(tour, null, null, null, tour.CSVFilename, null, null, null, true);
+            Unload second = NewUnload(null, start.AddHours(3));
+            second.ProductNo = @"1\";
+            TourRequest tour = NewTour(@"C:\Import\tour 1.csv", 4, NewUnload(null, start), second);
+            // A culture that writes a comma for the decimal point.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            int id;
+            try
+            {
+                id = service.Save(tour, null, null, null, tour.CSVFilename, null, null, null, true);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Assert.True(id > 0);
             Assert.Equal(id, tour.TourRequestID);
@@ -68,6 +81,7 @@ namespace SolviNia.Tests
             Assert.Equal(1, Count("Routes", id));
             Assert.True(tour.Routes.Single().RouteID > 0);
             Assert.Equal(tour.Unloads.Select(u => u.UnloadID), new UnloadService(true).GetTourRequestUnloads(id).Select(u => u.UnloadID));
+            Assert.Equal(@"1\|3.50|5000.25", Scalar("SELECT CONCAT_WS('|', ProductNo, UnloadTemp, UnloadLitres) FROM Unloads WHERE UnloadID = " + second.UnloadID));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace SolviNia.Tests
             var service = new TruckService(true);
             Assert.Equal(0, service.GetNextTankerIdNumber());
 
-            var truck = new Truck { TankerIdNumber = 7001, RegNumber = "O'NEILL 1" };
+            var truck = new Truck { TankerIdNumber = 7001, RegNumber = @"O'NEILL 1\" };
             Assert.False(service.CheckForDuplicates(truck));
             int id = service.Save(truck);
 
@@ -22,7 +22,7 @@ namespace SolviNia.Tests
             Truck stored = Assert.Single(service.GetTrucks(false));
             Assert.Equal(id, stored.TruckID);
             Assert.Equal(7001, stored.TankerIdNumber);
-            Assert.Equal("O'NEILL 1", stored.RegNumber);
+            Assert.Equal(@"O'NEILL 1\", stored.RegNumber);
 
             // The page keeps the saved object and saves it again on the next edit.
             truck.BeginEdit();
@@ -30,8 +30,8 @@ namespace SolviNia.Tests
             Assert.Equal(id, service.Save(truck));
 
             Assert.Empty(service.GetTrucks(false));
-            Assert.Equal("O'NEILL 1", Assert.Single(service.GetTrucks(true)).RegNumber);
-            Assert.Equal("O'NEILL 1", truck.RegNumber);
+            Assert.Equal(@"O'NEILL 1\", Assert.Single(service.GetTrucks(true)).RegNumber);
+            Assert.Equal(@"O'NEILL 1\", truck.RegNumber);
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace SolviNia.Tests
 
             stored.BeginEdit();
             stored.FirstName = "Aoibhe";
+            Assert.False(service.CheckForDuplicates(stored));
             service.Save(stored);
             Assert.Equal("Aoibhe", Assert.Single(service.GetUsers(false)).FirstName);
 

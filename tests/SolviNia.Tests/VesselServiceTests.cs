@@ -15,7 +15,7 @@ namespace SolviNia.Tests
             var service = new VesselService(true);
             Assert.Equal(0, service.GetNextTransshipTankerId());
 
-            var vessel = new Vessel { TransshipTankerId = 401, VesselName = "Lough's Pride", VesselCapacity = 30000 };
+            var vessel = new Vessel { TransshipTankerId = 401, VesselName = @"Lough's Pride\", VesselCapacity = 30000 };
             Assert.False(service.CheckForDuplicates(vessel));
             int id = service.Save(vessel);
 
@@ -23,7 +23,7 @@ namespace SolviNia.Tests
             Assert.Equal(402, service.GetNextTransshipTankerId());
             Vessel stored = Assert.Single(service.GetVessels(false));
             Assert.Equal(id, stored.VesselID);
-            Assert.Equal("Lough's Pride", stored.VesselName);
+            Assert.Equal(@"Lough's Pride\", stored.VesselName);
             Assert.Equal(30000, stored.VesselCapacity);
 
             vessel.BeginEdit();
@@ -31,7 +31,7 @@ namespace SolviNia.Tests
             Assert.Equal(id, service.Save(vessel));
 
             Assert.Empty(service.GetVessels(false));
-            Assert.Equal("Lough's Pride", Assert.Single(service.GetVessels(true)).VesselName);
+            Assert.Equal(@"Lough's Pride\", Assert.Single(service.GetVessels(true)).VesselName);
         }
 
         [Fact]

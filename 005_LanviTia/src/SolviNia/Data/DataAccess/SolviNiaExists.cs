@@ -16,6 +16,7 @@ namespace LanviTia.SolviNia.Data.DataAccess
         public static string Setup()
         {
             bool serverExists = false;
+            solviNiaServer = string.Empty;
             SqlDataSourceEnumerator instance = SqlDataSourceEnumerator.Instance;
             System.Data.DataTable dataSourcesTable = instance.GetDataSources();
 
@@ -44,8 +45,6 @@ namespace LanviTia.SolviNia.Data.DataAccess
                     throw new NotImplementedException(ex.Message);
                 }
             }
-            // The static field keeps any earlier result, so a later call that finds nothing still
-            // returns the previous server name.
             return solviNiaServer;
         }
     }

@@ -17,7 +17,7 @@ namespace LanviTia.SolviNia.Data.Migrations
                         Id = c.Int(nullable: false, identity: true),
                         Amount = c.Int(nullable: false),
                         Datetime = c.DateTime(nullable: false),
-                        Description = c.String(maxLength: 1),
+                        Description = c.String(maxLength: 120),
                         LedgerNummer = c.String(maxLength: 3),
                         _Deleted = c.Int(nullable: false),
                         Customer_Id = c.String(nullable: false, maxLength: 2),

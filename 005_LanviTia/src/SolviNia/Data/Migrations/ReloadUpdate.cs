@@ -248,7 +248,7 @@ namespace LanviTia.SolviNia.Data.Migrations
                         OrgContainerCondition = c.Int(nullable: false),
                         VehicleRegNumber = c.String(maxLength: 10),
                         HaulierCode = c.String(maxLength: 5),
-                        HaulierName = c.String(maxLength: 1),
+                        HaulierName = c.String(maxLength: 100),
                         TankSizeLiquidBulk = c.Decimal(nullable: false, precision: 18, scale: 2),
                         DimensionsSize = c.Decimal(nullable: false, precision: 18, scale: 2),
                         ExpectedWeightLiquidBulk = c.Decimal(nullable: false, precision: 18, scale: 2),

@@ -11,29 +11,28 @@ using System.Data.Entity.Migrations;
             /// </summary>
             public override void Up()
             {
-                // Coordinates are decimal(18,2), so only two decimal places are kept. A latitude
-                // of 14.5995, for example, is stored as 14.60.
+                // Coordinates are decimal(18,6), so a latitude of 14.5995, for example, is kept
+                // as it is.
                 CreateTable(
                     "solvinia.branch",
                     c => new
                         {
                             id = c.Int(nullable: false, identity: true),
                             branch_Id = c.String(maxLength: 10, unicode: true),
-                            company_Id = c.String(maxLength: 5, unicode: true),
+                            company_Id = c.String(maxLength: 10, unicode: true),
                             branch_Name = c.String(maxLength: 3, unicode: true),
                             branch_Address = c.String(maxLength: 3, unicode: true),
-                            latitude = c.Decimal(nullable: false, precision: 18, scale: 2),
-                            longitude = c.Decimal(nullable: false, precision: 18, scale: 2),
+                            latitude = c.Decimal(nullable: false, precision: 18, scale: 6),
+                            longitude = c.Decimal(nullable: false, precision: 18, scale: 6),
                             branch_ContactPerson = c.String(maxLength: 2, unicode: true),
                             branch_ContactNum = c.String(maxLength: 3, unicode: true),
-                            branch_EmailAdd = c.String(maxLength: 1, unicode: true),
+                            branch_EmailAdd = c.String(maxLength: 60, unicode: true),
                             branch_Status = c.Short(nullable: false),
                             createdby = c.Int(nullable: false),
                         })
                     .PrimaryKey(t => t.id);
                 
-                // company_Id allows 10 characters here, but branch.company_Id allows only 5, so a
-                // longer company id cannot be copied into a branch row.
+                // company_Id allows 10 characters here and in branch.company_Id.
                 CreateTable(
                     "solvinia.company",
                     c => new
@@ -55,8 +54,8 @@ using System.Data.Entity.Migrations;
                             id = c.Int(nullable: false, identity: true),
                             driver_Id = c.String(maxLength: 10, unicode: true),
                             user_ID = c.String(maxLength: 10, unicode: true),
-                            branch_Id = c.String(maxLength: 5, unicode: true),
-                            truck_Id = c.String(maxLength: 1, unicode: true),
+                            branch_Id = c.String(maxLength: 10, unicode: true),
+                            truck_Id = c.String(maxLength: 10, unicode: true),
                             driver_FN = c.String(unicode: false),
                             driver_MN = c.String(maxLength: 15, unicode: true),
                             driver_LN = c.String(unicode: false),
@@ -76,20 +75,20 @@ using System.Data.Entity.Migrations;
                             trans_Id = c.String(maxLength: 10, unicode: true),
                             customerID = c.String(maxLength: 10, unicode: true),
                             renter_ID = c.String(maxLength: 3, unicode: true),
-                            truck_Id = c.String(maxLength: 3, unicode: true),
+                            truck_Id = c.String(maxLength: 10, unicode: true),
                             truck_Type = c.String(unicode: false),
                             load_type = c.String(maxLength: 1, unicode: true),
                             truck_size = c.String(unicode: false),
-                            branch_Id = c.String(maxLength: 1, unicode: true),
-                            driver_ID = c.String(maxLength: 1, unicode: true),
+                            branch_Id = c.String(maxLength: 10, unicode: true),
+                            driver_ID = c.String(maxLength: 10, unicode: true),
                             trans_Date = c.DateTime(nullable: false),
                             books_date = c.DateTime(nullable: false),
                             end_date = c.DateTime(nullable: false),
                             usage = c.String(maxLength: 10, unicode: true),
                             qty = c.Short(nullable: false),
                             destination = c.String(maxLength: 50, unicode: true),
-                            dest_latitude = c.Decimal(nullable: false, precision: 18, scale: 2),
-                            dest_longitude = c.Decimal(nullable: false, precision: 18, scale: 2),
+                            dest_latitude = c.Decimal(nullable: false, precision: 18, scale: 6),
+                            dest_longitude = c.Decimal(nullable: false, precision: 18, scale: 6),
                             hauling_speed = c.Decimal(nullable: false, precision: 18, scale: 2),
                             distance_range = c.Decimal(nullable: false, precision: 18, scale: 2),
                             tot_hours = c.String(maxLength: 5, unicode: true),
@@ -110,7 +109,7 @@ using System.Data.Entity.Migrations;
                         {
                             id = c.Int(nullable: false, identity: true),
                             truck_Id = c.String(maxLength: 10, unicode: true),
-                            branch_Id = c.String(maxLength: 5, unicode: true),
+                            branch_Id = c.String(maxLength: 10, unicode: true),
                             truck_Type = c.String(maxLength: 3, unicode: true),
                             plate_No = c.String(maxLength: 5, unicode: true),
                             fb_License = c.String(maxLength: 1, unicode: true),
@@ -132,8 +131,8 @@ using System.Data.Entity.Migrations;
                             hourly_rate = c.Decimal(nullable: false, precision: 18, scale: 2),
                             price = c.Decimal(nullable: false, precision: 18, scale: 2),
                             default_speed = c.Decimal(nullable: false, precision: 18, scale: 2),
-                            origin_latitude = c.Decimal(nullable: false, precision: 18, scale: 2),
-                            origin_longitude = c.Decimal(nullable: false, precision: 18, scale: 2),
+                            origin_latitude = c.Decimal(nullable: false, precision: 18, scale: 6),
+                            origin_longitude = c.Decimal(nullable: false, precision: 18, scale: 6),
                             truck_status = c.Short(nullable: false),
                         })
                     .PrimaryKey(t => t.id);

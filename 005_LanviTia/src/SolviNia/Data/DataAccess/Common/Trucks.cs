@@ -42,16 +42,16 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         public void Update(StringBuilder sb, Object value, DatabaseType databaseType)
         {
             Truck truck = value as Truck;
+            // The registration goes in as the @RegNumber parameter, which the caller adds.
             if (truck.HasChanges)
             {
-                string regNumber = truck.RegNumber.Replace("'", "''");
                 if (truck.TruckID == 0)
                 {
-                    sb.AppendLine("INSERT INTO Trucks (TankerIdNumber, RegNumber, IsDeleted) \r\n             VALUES\r\n             (" + truck.TankerIdNumber.ToString() + " ,'" + regNumber + "', " + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                    sb.AppendLine("INSERT INTO Trucks (TankerIdNumber, RegNumber, IsDeleted) \r\n             VALUES\r\n             (" + truck.TankerIdNumber.ToString() + " , @RegNumber, " + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
-                    sb.AppendLine("UPDATE Trucks SET TankerIdNumber= " + truck.TankerIdNumber.ToString() + " ,RegNumber='" + regNumber + "',IsDeleted=" + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + " WHERE TruckID=" + truck.TruckID.ToString() + ";");
+                    sb.AppendLine("UPDATE Trucks SET TankerIdNumber= " + truck.TankerIdNumber.ToString() + " ,RegNumber=@RegNumber,IsDeleted=" + GetCloudData.ParseBool(truck.IsDeleted, databaseType) + " WHERE TruckID=" + truck.TruckID.ToString() + ";");
                 }
             }
         }

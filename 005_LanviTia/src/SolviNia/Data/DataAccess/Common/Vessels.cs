@@ -44,16 +44,16 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         public void Update(StringBuilder sb, Object value, DatabaseType databaseType)
         {
             Vessel vessel = value as Vessel;
+            // The name goes in as the @VesselName parameter, which the caller adds.
             if (vessel.HasChanges)
             {
-                string vesselName = vessel.VesselName.Replace("'", "''");
                 if (vessel.VesselID == 0)
                 {
-                    sb.AppendLine("INSERT INTO Vessels (TransshipTankerId, VesselName,VesselCapacity,IsDeleted) \r\n             VALUES\r\n             (" + vessel.TransshipTankerId.ToString() + " ,'" + vesselName + "', " + vessel.VesselCapacity.ToString() + " , " + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                    sb.AppendLine("INSERT INTO Vessels (TransshipTankerId, VesselName,VesselCapacity,IsDeleted) \r\n             VALUES\r\n             (" + vessel.TransshipTankerId.ToString() + " , @VesselName, " + vessel.VesselCapacity.ToString() + " , " + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
-                    sb.AppendLine("UPDATE Vessels SET TransshipTankerId = " + vessel.TransshipTankerId.ToString() + " ,VesselName='" + vesselName + "',VesselCapacity=" + vessel.VesselCapacity.ToString() + " ,IsDeleted=" + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + " WHERE VesselID=" + vessel.VesselID.ToString() + ";");
+                    sb.AppendLine("UPDATE Vessels SET TransshipTankerId = " + vessel.TransshipTankerId.ToString() + " ,VesselName=@VesselName,VesselCapacity=" + vessel.VesselCapacity.ToString() + " ,IsDeleted=" + GetCloudData.ParseBool(vessel.IsDeleted, databaseType) + " WHERE VesselID=" + vessel.VesselID.ToString() + ";");
                 }
             }
         }

@@ -110,9 +110,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                                     // string and turned into 0.
                                     if (!string.IsNullOrEmpty(_reader[0].ToString()))
                                     {
-                                        // Parsed as short, so a maximum above 32767 throws instead
-                                        // of being returned.
-                                        _depot.Number = short.Parse(_reader[0].ToString());
+                                        _depot.Number = int.Parse(_reader[0].ToString());
                                     }
                                     else
                                     {

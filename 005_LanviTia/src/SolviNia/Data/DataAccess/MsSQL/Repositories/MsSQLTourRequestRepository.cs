@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 
@@ -58,6 +59,8 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
         /// </summary>
         public static int Save(TourRequest tr, Company c, List<Error> _er, List<Depot> _d, string cSVFileName, string logoEmail, string processedFullFileName, string defaultImportPath, bool melvoDor)
         {
+            // A request that was new gets its ID 0 back when the insert is rolled back.
+            int tourRequestID = tr.TourRequestID;
             // The outer catch rethrows again, keeping the same message and inner exception.
             try
             {
@@ -81,8 +84,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                         using (SqlCommand _cmd = new SqlCommand(_query.ToString(), _conn))
                         {
                             // For a new request (ID 0), the generated ID is read from the first
-                            // row before commit. A rollback then leaves TourRequestID set in
-                            // memory, but with no saved row behind it.
+                            // row before commit; a rollback sets it back.
                             if (tr.TourRequestID == 0)
                             {
                                 using (SqlDataReader _reader = _cmd.ExecuteReader())
@@ -115,8 +117,8 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                         else
                         {
                             // The row is committed only if the hand-off returns true. A false
-                            // result rolls it back, and the method still returns the ID without
-                            // throwing.
+                            // result rolls it back, and the method returns the ID it had before
+                            // without throwing.
                             if (ProcessWebRequest.Update(c, tr, _er, _d, cSVFileName, logoEmail, processedFullFileName, defaultImportPath))
                             {
                                 using (SqlCommand _cmd = new SqlCommand(@"COMMIT;", _conn))
@@ -130,17 +132,22 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                                 {
                                     _cmd.ExecuteNonQuery();
                                 }
+                                tr.TourRequestID = tourRequestID;
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        // Any exception after BEGIN rolls back. If the failure happened before
-                        // BEGIN, this ROLLBACK itself can fail and replace the original error.
-                        using (SqlCommand _cmd = new SqlCommand(@"ROLLBACK;", _conn))
+                        // Any exception after BEGIN rolls back; a connection that never opened
+                        // has nothing to roll back.
+                        if (_conn.State == ConnectionState.Open)
                         {
-                            _cmd.ExecuteNonQuery();
+                            using (SqlCommand _cmd = new SqlCommand(@"ROLLBACK;", _conn))
+                            {
+                                _cmd.ExecuteNonQuery();
+                            }
                         }
+                        tr.TourRequestID = tourRequestID;
 
                         throw new Exception(ex.Message, ex.InnerException);
                     }

@@ -120,10 +120,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                     using (SqlCommand _cmd = new SqlCommand(@"SELECT TruckID FROM Trucks WHERE TruckID != " + t.TruckID + 
                         "  AND ( TankerIdNumber = " + t.TankerIdNumber + " OR RegNumber = @RegNumber )", _conn))
                     {
-                        // If RegNumber is null, AddWithValue leaves the parameter without a value
-                        // and the command fails. A clash on TankerIdNumber alone still needs a
-                        // non-null value to run.
-                        _cmd.Parameters.AddWithValue("@RegNumber", _regNumber);
+                        // A truck with no RegNumber is sent as NULL, which matches no row, so only
+                        // the TankerIdNumber clash is checked.
+                        _cmd.Parameters.AddWithValue("@RegNumber", (object)_regNumber ?? DBNull.Value);
 
                         using (SqlDataReader _reader = _cmd.ExecuteReader())
                         {
@@ -162,6 +161,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
 
                         using (SqlCommand _cmd = new SqlCommand(_query.ToString(), _conn))
                         {
+                            _cmd.Parameters.AddWithValue("@RegNumber", t.RegNumber);
                             // ID 0 means an insert whose statement returns the new ID in its first
                             // column.
                             if (t.TruckID == 0)

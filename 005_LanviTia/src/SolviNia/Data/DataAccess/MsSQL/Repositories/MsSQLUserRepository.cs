@@ -135,7 +135,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                     conn.Open();
                     using (SqlCommand cmd = new SqlCommand(deleteString, conn))
                     {
-                        cmd.ExecuteNonQuery();
+                        recordsAffected = cmd.ExecuteNonQuery();
                     }
                 }
             }
@@ -144,7 +144,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                 throw new Exception(ex.Message, ex.InnerException);
             }
 
-            // Always returns zero; the count from ExecuteNonQuery is not stored.
             return recordsAffected;
         }
         #endregion
@@ -165,9 +164,11 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                 using (SqlConnection conn = new SqlConnection(MsSQLConnection.Connect().ConnectionString))
                 {
                     conn.Open();
+                    // The user's own row is left out, so an edited user keeps its email.
                     using (SqlCommand cmd = 
-                            new SqlCommand("SELECT UserID FROM Users WHERE Email = @Email", conn))
+                            new SqlCommand("SELECT UserID FROM Users WHERE Email = @Email AND UserID != @UserID", conn))
                     {
+                        cmd.Parameters.AddWithValue("@UserID", u.UserID);
                         // A null email is sent as an empty string, so it matches rows whose Email
                         // is empty.
                         cmd.Parameters.AddWithValue("@Email", u.Email ?? string.Empty);

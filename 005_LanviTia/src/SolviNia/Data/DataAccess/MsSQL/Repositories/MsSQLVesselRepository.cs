@@ -120,9 +120,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                     using (SqlCommand _cmd = new SqlCommand(@"SELECT VesselID FROM Vessels WHERE VesselID != " + v.VesselID +
                         "  AND ( TransshipTankerId = " + v.TransshipTankerId + " OR VesselName = @VesselName )", _conn))
                     {
-                        // A null VesselName leaves the parameter without a value, and the command
-                        // then fails.
-                        _cmd.Parameters.AddWithValue("@VesselName", _vesselName);
+                        // A vessel with no VesselName is sent as NULL, which matches no row, so only
+                        // the TransshipTankerId clash is checked.
+                        _cmd.Parameters.AddWithValue("@VesselName", (object)_vesselName ?? DBNull.Value);
 
                         using (SqlDataReader _reader = _cmd.ExecuteReader())
                         {
@@ -161,6 +161,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
 
                         using (SqlCommand _cmd = new SqlCommand(_query.ToString(), _conn))
                         {
+                            _cmd.Parameters.AddWithValue("@VesselName", v.VesselName);
                             // A new vessel (ID 0) takes its ID from the first column of the first
                             // returned row.
                             if (v.VesselID == 0)

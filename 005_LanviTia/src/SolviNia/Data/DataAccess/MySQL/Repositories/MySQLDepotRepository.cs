@@ -71,7 +71,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             foreach ( var f in reader )
                             {
                                 if ( !string.IsNullOrEmpty( reader[0].ToString() ) )
-                                    _d.Number = ( int )short.Parse( reader[0].ToString() );
+                                    _d.Number = int.Parse( reader[0].ToString() );
                                 else
                                     _d.Number = 0;
 

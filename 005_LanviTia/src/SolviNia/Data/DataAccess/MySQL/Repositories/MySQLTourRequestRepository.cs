@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.Text;
 using MySql.Data.MySqlClient;
 using LanviTia.Generic.Data.DataAccess.MySQL;
@@ -51,6 +53,10 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
         /// </summary>
         public static int Save( TourRequest tr, Company c, List<Error> _er, List<Depot> _d, string cSVFileName, string logoEmail, string processedFullFileName, string defaultImportPath, bool melvoDor )
         {
+            // What the save inserts gets its ID 0 back when the transaction is rolled back.
+            int tourRequestID = tr.TourRequestID;
+            List<Route> newRoutes = tr.Routes.Where( r => r.RouteID == 0 ).ToList();
+            List<Unload> newUnloads = tr.Unloads.Where( u => u.UnloadID == 0 ).ToList();
             try
             {
                 using ( MySqlConnection con = new MySqlConnection( MySQLConnection.Connect().ConnectionString ) )
@@ -127,6 +133,14 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             u.TourRequestID = tr.TourRequestID;
                             new Unloads().Update( bldd, u, DatabaseType.MySQL );
                             cmd.CommandText = bldd.ToString();
+                            cmd.Parameters.Clear();
+                            cmd.Parameters.AddWithValue( "@TransshipVesselId", u.TransshipVesselId );
+                            cmd.Parameters.AddWithValue( "@QualfTransshipVesselId", u.QualfTransshipVesselId );
+                            cmd.Parameters.AddWithValue( "@TransshipVesselRegNo", u.TransshipVesselRegNo );
+                            cmd.Parameters.AddWithValue( "@QualfTransShip", u.QualfTransShip );
+                            cmd.Parameters.AddWithValue( "@PartOrFullUnload", u.PartOrFullUnload );
+                            cmd.Parameters.AddWithValue( "@ProductNo", u.ProductNo );
+                            cmd.Parameters.AddWithValue( "@QualfProduct", u.QualfProduct );
                             if ( u.UnloadID == 0 )
                             {
                                 using ( MySqlDataReader reader = cmd.ExecuteReader() )
@@ -171,16 +185,25 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                                 // ProcessStatus 1 is set on the object only. The rollback has
                                 // already discarded the database rows.
                                 tr.ProcessStatus = 1;
+                                tr.TourRequestID = tourRequestID;
+                                newRoutes.ForEach( r => r.RouteID = 0 );
+                                newUnloads.ForEach( u => u.UnloadID = 0 );
                             }
                         }
                     }
                     catch ( Exception ex )
                     {
-                        //undo the transaction
-                        MySqlCommand comUndo = con.CreateCommand();
-                        comUndo.CommandText = "ROLLBACK;";
-                        comUndo.ExecuteNonQuery();
+                        //undo the transaction, if the connection ever opened
+                        if ( con.State == ConnectionState.Open )
+                        {
+                            MySqlCommand comUndo = con.CreateCommand();
+                            comUndo.CommandText = "ROLLBACK;";
+                            comUndo.ExecuteNonQuery();
+                        }
                         tr.ProcessStatus = 1;
+                        tr.TourRequestID = tourRequestID;
+                        newRoutes.ForEach( r => r.RouteID = 0 );
+                        newUnloads.ForEach( u => u.UnloadID = 0 );
                         throw new Exception( ex.Message, ex.InnerException );
                     }
                 }

@@ -169,6 +169,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         new DataAccess.Common.Trucks().Update(sb, t, DatabaseType.MySQL);
 
                         CMD.CommandText = sb.ToString();
+                        CMD.Parameters.AddWithValue("@RegNumber", t.RegNumber);
 
                         // An id of 0 marks a new row; the generated statement is then expected to
                         // return the new id in its first column.

@@ -6,6 +6,7 @@ using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Linq;
 using System.Text;
 
@@ -165,11 +166,14 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                     }
                     catch (Exception e)
                     {
-                        // A failure at any point, including before START TRANSACTION ran, sends
-                        // ROLLBACK on this connection so no partial update is kept.
-                        MySqlCommand CMD = conn.CreateCommand();
-                        CMD.CommandText = "ROLLBACK;";
-                        CMD.ExecuteNonQuery();
+                        // A failure after the connection opened sends ROLLBACK on it so no
+                        // partial update is kept.
+                        if (conn.State == ConnectionState.Open)
+                        {
+                            MySqlCommand CMD = conn.CreateCommand();
+                            CMD.CommandText = "ROLLBACK;";
+                            CMD.ExecuteNonQuery();
+                        }
 
                         throw new Exception(e.Message, e.InnerException);
                     }

@@ -151,10 +151,11 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                 using (MySqlConnection conn = new MySqlConnection(MySQLConnection.Connect().ConnectionString))
                 {
                     MySqlCommand CMD = conn.CreateCommand();
-                    // Unlike the truck and vessel checks, the user's own id is not excluded, so a
-                    // user already saved with this e-mail counts as a duplicate of itself.
-                    CMD.CommandText = "SELECT UserID FROM Users WHERE Email = @Email";
+                    // As in the truck and vessel checks, the user's own id is excluded, so an
+                    // edited user keeps its e-mail.
+                    CMD.CommandText = "SELECT UserID FROM Users WHERE Email = @Email AND UserID != @UserID";
                     CMD.Parameters.AddWithValue("@Email", u.Email);
+                    CMD.Parameters.AddWithValue("@UserID", u.UserID);
                     conn.Open();
 
                     using (MySqlDataReader reader = CMD.ExecuteReader())

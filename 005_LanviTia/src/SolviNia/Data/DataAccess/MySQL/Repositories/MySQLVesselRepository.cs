@@ -190,6 +190,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                         new Vessels().Update(sb, v, DatabaseType.MySQL);
 
                         CMD.CommandText = sb.ToString();
+                        CMD.Parameters.AddWithValue("@VesselName", v.VesselName);
 
                         // For a new vessel, the first column of the first row returned by the
                         // insert is taken as the new id; with no row, the id stays 0.

@@ -47,14 +47,14 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
         }
 
         /// <summary>
-        /// Matches on Email alone and does not exclude the user's own row, so an existing user
-        /// being edited always finds itself as a duplicate.
+        /// Matches on Email, leaving out the user's own row, so an existing user being edited
+        /// keeps its email.
         /// </summary>
         public bool DuplicatesExist(User _u)
         {
             return dc.Users.AsNoTracking()
             .Select(u => u)
-            .Any(u => u.Email == _u.Email);
+            .Any(u => u.Email == _u.Email && u.UserID != _u.UserID);
         }
 
         public int Save(User user)
