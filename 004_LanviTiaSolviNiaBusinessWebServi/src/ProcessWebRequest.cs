@@ -287,18 +287,19 @@ namespace LanviTia.SolviNia.Business.WebServices
                 }
                 #endregion
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Every failure, including a rejected connection, a failed email or a failed file
-                // move, reaches callers as NotImplementedException. It carries the original
-                // message and the original's InnerException, not the original exception itself.
-                throw new NotImplementedException(ex.Message, ex.InnerException);
+                // move, reaches callers as it was thrown, with its own type and stack trace.
+                throw;
             }
             finally
             {
                 // Runs on success and on failure, so the client is closed even when the call or a
-                // file move throws.
-                if (c != null)
+                // file move throws; a faulted client cannot be closed and is aborted.
+                if (c != null && c.State == CommunicationState.Faulted)
+                    c.Abort();
+                else if (c != null)
                     c.Close();
             }
 

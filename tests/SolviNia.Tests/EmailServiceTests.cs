@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using LanviTia.Generic.Business.Model;
+using LanviTia.Generic.Business.Services;
 using LanviTia.SolviNia.Business.Model;
 using LanviTia.SolviNia.Business.ReportServices;
 using MimeKit;
@@ -13,8 +14,9 @@ using WsError = LanviTia.SolviNia.Business.WebServices.HaulierData.Error;
 namespace SolviNia.Tests
 {
     /// <summary>
-    /// Mails through the local SMTP server .ci/run starts (stubs/smtp/server.py): 127.0.0.1:2525,
-    /// login reports@haulage.test / "smtp secret", each message kept in the folder below.
+    /// Mails through the local SMTP server .ci/run starts (stubs/smtp/server.py): localhost:2525,
+    /// login reports@haulage.test / "smtp secret" after STARTTLS (2526 offers none), each message kept in
+    /// the folder below.
     /// </summary>
     public class EmailServiceTests
     {
@@ -33,7 +35,7 @@ namespace SolviNia.Tests
             return new Company
             {
                 Name = "O'Brien Haulage", Email = "office@haulage.test", IncludeWorkEmail = true, WorkEmail = "work@haulage.test",
-                SMTPAddress = "127.0.0.1", SMTPPort = 2525, SMTPSsl = false, SMTPUsername = "reports@haulage.test",
+                SMTPAddress = "localhost", SMTPPort = 2525, SMTPSsl = false, SMTPUsername = "reports@haulage.test",
                 SMTPPassword = new PasswordHelper(password).EncryptedPassword, EmailDisclaimer = "Disclaimer"
             };
         }
@@ -86,12 +88,21 @@ namespace SolviNia.Tests
             Assert.Equal(2, mail.Cc.Count);
             Assert.Contains(">-20<", mail.HtmlBody);
             Assert.Contains("Could not read '/import/tour43.csv'.", mail.HtmlBody);
+
+            // With an exception the error mail follows. No server takes it here, but the text it was
+            // given is not carried into the next one.
+            Store.Clear();
+            Record.Exception(() => SendErrorHelper.Send(Company("smtp secret"), new Exception("first"), "Could not read", "tour43", Logo(), "/import/tour43.csv"));
+            Assert.Null(ErrorEmail.errorMessage);
         }
 
         [Fact]
-        public void SendReportThrowsOnAWrongSmtpPassword()
+        public void SendReportThrowsOnAWrongSmtpPasswordOrAServerWithoutStartTls()
         {
             Assert.Throws<NotImplementedException>(() => new EmailService().SendReport(Company("wrong"), null, "tour44", 0, null, null, Logo()));
+            Company plain = Company("smtp secret");
+            plain.SMTPPort = 2526;
+            Assert.Throws<NotImplementedException>(() => new EmailService().SendReport(plain, null, "tour45", 0, null, null, Logo()));
             Assert.Empty(Directory.GetFiles(Inbox));
         }
     }

@@ -7,6 +7,7 @@ using LanviTia.Generic.Data.DataAccess;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using LanviTia.Generic.Business.Services;
 
 namespace LanviTia.SolviNia.Business.Services
@@ -38,9 +39,7 @@ namespace LanviTia.SolviNia.Business.Services
         {
             if (SolviNiaContextBase.EntityFrameWork)
             {
-                // In object-relational mode tourRequestID is not passed on, so all unloads are
-                // returned, not only those of the tour request.
-                return new ObservableCollection<Unload>(_repository.GetUnloads());
+                return new ObservableCollection<Unload>(_repository.GetUnloads().Where(u => u.TourRequestID == tourRequestID));
             }
             else
             {

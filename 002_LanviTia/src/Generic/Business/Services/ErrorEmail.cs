@@ -9,8 +9,8 @@ namespace LanviTia.Generic.Business.Services
     public static class ErrorEmail
     {
         /// <summary>
-        /// Static state shared by all callers and never cleared here, so text from earlier errors
-        /// persists unless reassigned.
+        /// Static state shared by all callers: text set before a call heads that call's message
+        /// and is cleared once used, so no error is carried into a later mail.
         /// </summary>
         public static string errorMessage;
         public static string AppName {get; set;}
@@ -41,6 +41,7 @@ namespace LanviTia.Generic.Business.Services
                     }
                 }
                 msg += errorMessage;
+                errorMessage = null;
 
                 msg += Environment.NewLine + _ex.StackTrace;
 
@@ -100,7 +101,7 @@ namespace LanviTia.Generic.Business.Services
                 }
                 // its been said that its much better to throw exceptions rather than return something like -1
                 // that does not mean anything.
-                throw new NotImplementedException(msg);
+                throw new NotImplementedException(msg, ex);
             }
         }
     }

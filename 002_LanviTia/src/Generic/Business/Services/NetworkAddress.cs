@@ -16,15 +16,17 @@ namespace LanviTia.Generic.Business.Services
             try
             {
                 WebRequest req = WebRequest.Create(url);
-                WebResponse resp = req.GetResponse();
-                StreamReader sr = new StreamReader(resp.GetResponseStream());
-                string response = sr.ReadToEnd().Trim();
-                // Expects a reply of the form "...: address<...", taking the text after the first
-                // colon, dropping one leading space and stopping at the next '<'.
-                string[] a = response.Split(':');
-                string a2 = a[1].Substring(1);
-                string[] a3 = a2.Split('<');
-                address = a3[0];
+                using (WebResponse resp = req.GetResponse())
+                using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+                {
+                    string response = sr.ReadToEnd().Trim();
+                    // Expects a reply of the form "...: address<...", taking the text after the
+                    // first colon, dropping one leading space and stopping at the next '<'.
+                    string[] a = response.Split(':');
+                    string a2 = a[1].Substring(1);
+                    string[] a3 = a2.Split('<');
+                    address = a3[0];
+                }
             }
             catch { }
             return address;

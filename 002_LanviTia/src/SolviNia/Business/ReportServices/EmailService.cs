@@ -92,13 +92,13 @@ namespace LanviTia.SolviNia.Business.ReportServices
                     if (company.SMTPSsl)
                     {
                         // SMTPSsl means implicit TLS from the first byte; otherwise the connection
-                        // upgrades with STARTTLS only if the server offers it, and may stay plain
-                        // text.
+                        // must upgrade with STARTTLS, and a server that does not offer it is refused
+                        // before the login is sent.
                         client.Connect(company.SMTPAddress, company.SMTPPort, MailKit.Security.SecureSocketOptions.SslOnConnect);
                     }
                     else
                     {
-                        client.Connect(company.SMTPAddress, company.SMTPPort, MailKit.Security.SecureSocketOptions.StartTlsWhenAvailable);
+                        client.Connect(company.SMTPAddress, company.SMTPPort, MailKit.Security.SecureSocketOptions.StartTls);
                     }
 
                     ph.EncryptedPassword = company.SMTPPassword;
@@ -120,7 +120,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
                         msg += ex.InnerException.InnerException.Message + Environment.NewLine;
                     }
                 }
-                throw new NotImplementedException(msg);
+                throw new NotImplementedException(msg, ex);
             }
             return msg;
         }
@@ -240,9 +240,9 @@ namespace LanviTia.SolviNia.Business.ReportServices
 
             sb.Append("  <tr valign=\"top\">");
             // ToString on a number never yields an empty string, so the check only matters for
-            // text fields; a null ErrorDescription would throw here.
+            // text fields; a null ErrorDescription gives an empty cell.
             sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal;text-align: center;   \">" + (string.IsNullOrEmpty(error.ErrorNumber.ToString()) ? string.Empty : error.ErrorNumber.ToString()) + "</div></td>");
-            sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: left;  \">" + (string.IsNullOrEmpty(error.ErrorDescription.ToString()) ? string.Empty : spellCheck(error.ErrorDescription.ToString())) + "</div></td>");
+            sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: left;  \">" + (string.IsNullOrEmpty(error.ErrorDescription) ? string.Empty : spellCheck(error.ErrorDescription)) + "</div></td>");
             sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: center;  \">" + (string.IsNullOrEmpty(error.ErrorType.ToString()) ? string.Empty : error.ErrorType.ToString()) + "</div></td>");
             sb.Append("  </tr>");
 
@@ -258,7 +258,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
 
             sb.Append("  <tr valign=\"top\">");
             sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal;text-align: center;   \">" + (string.IsNullOrEmpty(error.ErrorNumber.ToString()) ? string.Empty : error.ErrorNumber.ToString()) + "</div></td>");
-            sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: left;  \">" + (string.IsNullOrEmpty(error.ErrorDescription.ToString()) ? string.Empty : spellCheck(error.ErrorDescription.ToString())) + "</div></td>");
+            sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: left;  \">" + (string.IsNullOrEmpty(error.ErrorDescription) ? string.Empty : spellCheck(error.ErrorDescription)) + "</div></td>");
             sb.Append("    <td><div style=\"font-family: Arial; font-size:10pt; font-weight: normal; text-align: center;  \">" + (string.IsNullOrEmpty(error.ErrorType.ToString()) ? string.Empty : error.ErrorType.ToString()) + "</div></td>");
             sb.Append("  </tr>");
 
@@ -286,11 +286,11 @@ namespace LanviTia.SolviNia.Business.ReportServices
             StringBuilder sb = new StringBuilder();
             sb.Append("<br />");
             sb.Append("<div style=\"font-family: Arial; font-size:10pt; width:630px; padding:3px; \">");
-            // When a field is empty its closing </div> is skipped as well, leaving the div open.
-            sb.Append("<div style=\"font-size: 10.0pt; font-family: Calibri; font-weight: normal; color: #000; padding: 3px\"> " + (string.IsNullOrEmpty(company.Name) ? string.Empty : company.Name + "</div>"));
+            // Every div is closed, also when its field is empty.
+            sb.Append("<div style=\"font-size: 10.0pt; font-family: Calibri; font-weight: normal; color: #000; padding: 3px\"> " + (string.IsNullOrEmpty(company.Name) ? string.Empty : company.Name) + "</div>");
             sb.Append("<div style=\"font-size: 10.0pt; font-family: Calibri; color: #000; padding: 3px\">" +
             "<div> " + (string.IsNullOrEmpty(company.Email) ? string.Empty :
-            "<b>E-mail:&nbsp;</b>" + company.Email + "</div>"));
+            "<b>E-mail:&nbsp;</b>" + company.Email) + "</div></div>");
             sb.Append("<div style=\"font-size: 8.0pt; font-family: Verdana; color: #7F7F7F; padding: 3px\">" + company.EmailDisclaimer + "</div>");
             sb.Append("</div>");
             sb.Append("</body>");

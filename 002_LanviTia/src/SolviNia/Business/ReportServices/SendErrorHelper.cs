@@ -30,8 +30,8 @@ namespace LanviTia.SolviNia.Business.ReportServices
             // to the company Cc addresses.
             new EmailService().SendReport(c, null, cSVFileName, 0, null, _e, logoEmail);
             if (e!=null){
-                // Static and shared: SendError appends to this value, so it must be set right
-                // before each call.
+                // Static and shared: SendError puts its error after this value and then clears it,
+                // so it must be set right before each call.
                 ErrorEmail.errorMessage = "Error processing file: " + processedFullFileName + Environment.NewLine;
                 ErrorEmail.SendError(e);
             }

@@ -17,15 +17,17 @@ namespace LanviTia.Generic.Business.Services
             try
             {
                 WebRequest wr = WebRequest.Create(whatIsMyIp);
-                WebResponse response = wr.GetResponse();
-                StreamReader sr = new StreamReader(response.GetResponseStream());
-                string ipaddress = sr.ReadToEnd().Trim();
-                // For example, "...Current IP Address: x</body>" splits at ':', drops the leading
-                // space and cuts at '<', giving "x".
-                string[] strArray = ipaddress.Split(':');
-                string address = strArray[1].Substring(1);
-                string[] strAddress = address.Split('<');
-                result = strAddress[0];
+                using (WebResponse response = wr.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+                {
+                    string ipaddress = sr.ReadToEnd().Trim();
+                    // For example, "...Current IP Address: x</body>" splits at ':', drops the
+                    // leading space and cuts at '<', giving "x".
+                    string[] strArray = ipaddress.Split(':');
+                    string address = strArray[1].Substring(1);
+                    string[] strAddress = address.Split('<');
+                    result = strAddress[0];
+                }
             }
             catch
             {
