@@ -120,10 +120,10 @@ namespace LanviTia.Generic.Infastructure.UserControls
         {
             // Only edits typed into the box that raised the change count; programmatic sets while
             // unfocused, such as loading, are ignored.
-            if (((PasswordBox)sender).IsLoaded && ((PasswordBox)sender).IsFocused)
+            PasswordBox tb = sender as PasswordBox;
+            if (tb.IsLoaded && tb.IsFocused)
             {
                 PasswordChanged = true;
-                PasswordBox tb = sender as PasswordBox;
                 BindingExpression be = tb.GetBindingExpression(PasswordBoxAssistant.BoundPassword);
                 if (!charRemoved)
                 {
