@@ -14,7 +14,7 @@ stand-in is started with gets 401. A known caller's request is read and answered
     1  the TransshipTankerIdNumber is not one of the known tankers
     2  the TransshipTankerRegNumber is not the known tanker's registration
     4  the AcceptedLiters are more than the UnloadLitres
-The program's ErrorDescription enum (002_LanviTia/src/SolviNia/Business/Model/ErrorDescription.cs)
+The program's ErrorDescription enum (src/SolviNia/Business/Model/ErrorDescription.cs)
 lists these numbers: keep the two in step.
 
 Usage: haulier_service.py --user NAME --password SECRET [--port 8080] [--tanker ID=REG ...]
