@@ -1,35 +1,39 @@
 using System;
-using System.Net;
 using System.IO;
+using System.Net;
 
 namespace LanviTia.Generic.Business.Services
 {
     public static class NetworkAddress
     {
         /// <summary>
-        /// Returns an empty string on any failure, so the error email still sends without it.
+        /// Returns the public IP address, or an empty string on any failure.
         /// </summary>
         public static string GetInternetAddress()
         {
-            string url = "http://checkip.dyndns.org";
-            string address = string.Empty;
+            string whatIsMyIp = "http://checkip.dyndns.org";
+            string result = string.Empty;
+
             try
             {
-                WebRequest req = WebRequest.Create(url);
-                using (WebResponse resp = req.GetResponse())
-                using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+                WebRequest wr = WebRequest.Create(whatIsMyIp);
+                using (WebResponse response = wr.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                 {
-                    string response = sr.ReadToEnd().Trim();
-                    // Expects a reply of the form "...: address<...", taking the text after the
-                    // first colon, dropping one leading space and stopping at the next '<'.
-                    string[] a = response.Split(':');
-                    string a2 = a[1].Substring(1);
-                    string[] a3 = a2.Split('<');
-                    address = a3[0];
+                    string ipaddress = sr.ReadToEnd().Trim();
+                    // For example, "...Current IP Address: x</body>" splits at ':', drops the
+                    // leading space and cuts at '<', giving "x".
+                    string[] strArray = ipaddress.Split(':');
+                    string address = strArray[1].Substring(1);
+                    string[] strAddress = address.Split('<');
+                    result = strAddress[0];
                 }
             }
-            catch { }
-            return address;
+            catch
+            {
+            }
+
+            return result;
         }
     }
 }
