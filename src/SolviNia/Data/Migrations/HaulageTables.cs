@@ -3,7 +3,7 @@ namespace LanviTia.SolviNia.Data.Migrations
     using System;
     using System.Data.Entity.Migrations;
     
-    public class ReloadUpdate5 : DbMigration
+    public class HaulageTables : DbMigration
     {
         /// <summary>
         /// MySQL commits each CREATE TABLE on its own. If one statement fails, the tables created

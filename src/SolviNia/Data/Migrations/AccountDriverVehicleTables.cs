@@ -4,7 +4,7 @@ namespace LanviTia.SolviNia.Data.Migrations
     using System.Data.Entity.Migrations;
     using System.Data.Entity.Migrations.Infrastructure;
     
-    public sealed class ReloadUpdate3 : DbMigration
+    public sealed class AccountDriverVehicleTables : DbMigration
     {
         public override void Up()
         {

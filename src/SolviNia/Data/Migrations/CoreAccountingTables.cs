@@ -6,7 +6,7 @@ namespace LanviTia.SolviNia.Data.Migrations
     using System.Data.Entity.Migrations.Infrastructure;
     
     [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
-    public sealed class ReloadUpdate4 : DbMigration
+    public sealed class CoreAccountingTables : DbMigration
     {
         public override void Up()
         {
