@@ -2,7 +2,7 @@ using System.Data.Entity.Migrations;
     
     namespace LanviTia.SolviNia.Data.MigrationsMySQL
     {
-        public class ReloadUpdate5 : DbMigration
+        public class TruckRentalTables : DbMigration
         {
             /// <summary>
             /// Up creates five tables in the solvinia schema, each keyed by an auto-increment int

@@ -8,7 +8,7 @@ using System.Data.Entity.Migrations.Infrastructure;
 namespace LanviTia.SolviNia.Data.MigrationsMySQL
 {
     [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
-    public sealed class ReloadUpdate4 : DbMigration
+    public sealed class PackageProductionTables : DbMigration
     {
         public override void Up()
         {
