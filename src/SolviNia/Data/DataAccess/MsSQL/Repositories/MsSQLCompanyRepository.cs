@@ -132,7 +132,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
             return changedRows;
         }
 
-        #endregion #origsource
+        #endregion
     }
-    #endregion #origsource
+    #endregion
 }

@@ -55,10 +55,8 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return trucks;
         }
 
-        #region #origtruckql
         /// <summary>This will get the highest tanker id number stored for the trucks</summary> 
         /// <returns>Returns a Truck holding the highest tanker id number, or null when there is none</returns> 
-        #endregion
         public static Truck GetMaxTankerIdNumber()
         {
             Truck truck = null;
@@ -107,11 +105,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return truck;
         }
 
-        #region #origtruckql
         /// <summary>This will see if the truck being saved is a duplicate.  If it is a duplicate return true, else return false</summary> 
         /// <param name="t">A Truck object</param>
         /// <returns>Returns a bool</returns>
-        #endregion
         public static bool DuplicatesExist(Truck t)
         {
             // Starts as true, so the result turns false only after the query ran and found no
@@ -148,11 +144,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return duplicates;
         }
 
-        #region #origtruckql
         /// <summary>This will save the Truck that is passed through</summary>
         /// <param name="t">A Truck object</param>
         /// <returns>Returns the truck id</returns>
-        #endregion
         public static int Save(Truck t)
         {
             try
@@ -203,6 +197,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return t.TruckID;
         }
 
-        #endregion #origsource
+        #endregion
     }
 }

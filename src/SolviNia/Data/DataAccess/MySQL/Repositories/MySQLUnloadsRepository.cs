@@ -187,6 +187,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return retVal;
         }
 
-        #endregion #origsource
+        #endregion
     }
 }

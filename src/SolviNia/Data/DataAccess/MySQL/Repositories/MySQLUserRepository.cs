@@ -49,11 +49,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return users;
         }
 
-        #region #origuserql
         /// <summary>This will save the User that is passed through</summary>
         /// <param name="u">A User object</param>
         /// <returns>Returns the user id</returns>
-        #endregion
         public static int Save(User u)
         {
             try
@@ -103,11 +101,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return u.UserID;
         }
 
-        #region #origuserql
         /// <summary>This will delete the User object that is passed through</summary> 
         /// <param name="u">A User object</param>
         /// <returns>Returns the id of the deleted user</returns>
-        #endregion
         public static int Delete(User u)
         {
             int retVal = 0;
@@ -136,11 +132,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return retVal;
         }
 
-        #region #origuserql
         /// <summary>This will see if a user with the same e-mail already exists.  If it is a duplicate return true, else return false</summary> 
         /// <param name="u">A User object</param>
         /// <returns>Returns a bool</returns>
-        #endregion
         public static bool DuplicatesExist(User u)
         {
             // Stays true unless the query completes and finds no row.
@@ -174,6 +168,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return duplicates;
         }
 
-        #endregion #origsource
+        #endregion
     }
 }

@@ -82,10 +82,8 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return vessels;
         }
 
-        #region #origvesselql
         /// <summary>This will get the highest transship tanker id stored for the vessels</summary> 
         /// <returns>Returns a Vessel holding the highest transship tanker id</returns> 
-        #endregion
         public static Vessel GetMaxTransshipTankerId()
         {
             Vessel vessel = null;
@@ -129,11 +127,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
 
             return vessel;
         }
-        #region #origvesselql
         /// <summary>This will see if the vessel being saved is a duplicate.  If it is a duplicate return true, else return false</summary> 
         /// <param name="v">A Vessel object</param>
         /// <returns>Returns a bool</returns>
-        #endregion
         public static bool DuplicatesExist(Vessel v)
         {
             // Defaults to true, so it turns false only when the query ran and found no match.
@@ -168,11 +164,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
         }
 
 
-        #region #origvesselql
         /// <summary>This will save the Vessel that is passed through</summary>
         /// <param name="v">A Vessel object</param>
         /// <returns>Returns the vessel id</returns>
-        #endregion
         public static int Save(Vessel v)
         {
 
@@ -223,6 +217,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             return v.VesselID;
         }
 
-        #endregion #origsource
+        #endregion
     }
 }
