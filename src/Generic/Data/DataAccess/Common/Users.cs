@@ -8,10 +8,10 @@ namespace LanviTia.Generic.Data.DataAccess.Common
     {
         public void Populate(IDataReader r, object value, DatabaseType databaseType)
         {
-            var sh = value as System.Collections.ObjectModel.ObservableCollection<User>;
+            var users = value as System.Collections.ObjectModel.ObservableCollection<User>;
             while (r.Read())
             {
-                sh.Add(GetData(r, databaseType) as User);
+                users.Add(GetData(r, databaseType) as User);
             }
         }
 
@@ -38,27 +38,27 @@ namespace LanviTia.Generic.Data.DataAccess.Common
 
         public void Update(System.Text.StringBuilder sb, object value, DatabaseType databaseType)
         {
-            var sh = value as User;
-            if (sh.HasChanges)
+            var user = value as User;
+            if (user.HasChanges)
             {
-                string firstName = EscapeText(sh.FirstName, databaseType);
-                string lastName = EscapeText(sh.LastName, databaseType);
-                string email = EscapeText(sh.Email, databaseType);
-                string password = EscapeText(sh.Password, databaseType);
-                string passwordHint = EscapeText(sh.PasswordHint, databaseType);
+                string firstName = EscapeText(user.FirstName, databaseType);
+                string lastName = EscapeText(user.LastName, databaseType);
+                string email = EscapeText(user.Email, databaseType);
+                string password = EscapeText(user.Password, databaseType);
+                string passwordHint = EscapeText(user.PasswordHint, databaseType);
 
-                if (sh.UserID == 0)
+                if (user.UserID == 0)
                 {
                     sb.AppendLine(
                         @"INSERT INTO Users ( FirstName, LastName, Email, Password, PasswordHint, IsDeleted)
                                   VALUES
                                   ( '" + firstName + "','" + lastName + "','" + email + "','" + password + "','" +
-                        passwordHint + "' , " + GetCloudData.ParseBool(sh.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
+                        passwordHint + "' , " + GetCloudData.ParseBool(user.IsDeleted, databaseType) + ");" + (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
                 {
                     sb.AppendLine("UPDATE Users SET FirstName='" + firstName + "',LastName='" + lastName + "',Email='" + email + "',Password='" + password + "',PasswordHint='" + passwordHint + "',IsDeleted=" +
-                                  GetCloudData.ParseBool(sh.IsDeleted, databaseType) + " WHERE UserID=" + sh.UserID + ";");
+                                  GetCloudData.ParseBool(user.IsDeleted, databaseType) + " WHERE UserID=" + user.UserID + ";");
                 }
             }
         }

@@ -16,11 +16,11 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             // value must be an ObservableCollection of Haulier, or the loop throws on the first
             // row.
-            ObservableCollection<Haulier> haulierCodes = value as ObservableCollection<Haulier>;
+            ObservableCollection<Haulier> hauliers = value as ObservableCollection<Haulier>;
 
             while (r.Read())
             {
-                haulierCodes.Add(GetData(r, databaseType) as Haulier);
+                hauliers.Add(GetData(r, databaseType) as Haulier);
             }
         }
 
@@ -48,20 +48,20 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
 
         public void Update(StringBuilder sb, object value, DatabaseType databaseType)
         {
-            Haulier q = value as Haulier;
+            Haulier h = value as Haulier;
 
             // Hauliers with no pending changes produce no statement.
-            if (q.HasChanges)
+            if (h.HasChanges)
             {
-                string haulierName = Escape(q.HaulierName, databaseType);
+                string haulierName = Escape(h.HaulierName, databaseType);
 
                 // A HaulierID of zero inserts and selects the new identity; otherwise the row is
                 // updated by ID.
-                if (q.HaulierID == 0)
+                if (h.HaulierID == 0)
                 {
                     sb.AppendLine("INSERT INTO Hauliers (HaulierName,HaulierIsDeleted) \r\n             VALUES\r\n             ('" +
                         haulierName + "', " +                        
-                        GetCloudData.ParseBool(q.HaulierIsDeleted, databaseType) + ");" +
+                        GetCloudData.ParseBool(h.HaulierIsDeleted, databaseType) + ");" +
                         (databaseType == DatabaseType.MySQL ? "SELECT LAST_INSERT_ID();" : "SELECT CAST(SCOPE_IDENTITY() AS int);"));
                 }
                 else
@@ -69,8 +69,8 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     sb.AppendLine("UPDATE Hauliers " +
                         "SET " +                        
                         "HaulierName='" + haulierName + "'," +
-                        "HaulierIsDeleted=" + GetCloudData.ParseBool(q.HaulierIsDeleted, databaseType) +
-                         " WHERE HaulierID=" + q.HaulierID.ToString() + ";");
+                        "HaulierIsDeleted=" + GetCloudData.ParseBool(h.HaulierIsDeleted, databaseType) +
+                         " WHERE HaulierID=" + h.HaulierID.ToString() + ";");
                 }
             }
         }

@@ -53,20 +53,20 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                int? HaulierID = null;
-                int? CustomerID = null;
-                int? VesselID = null;
+                int? haulierID = null;
+                int? customerID = null;
+                int? vesselID = null;
                 if (GetCloudData.IsReadable(r, "VesselID", databaseType))
                 {
-                    VesselID = int.Parse(r["VesselID"].ToString());
+                    vesselID = int.Parse(r["VesselID"].ToString());
                 }
                 if (GetCloudData.IsReadable(r, "HaulierID", databaseType))
                 {
-                    HaulierID = int.Parse(r["HaulierID"].ToString());
+                    haulierID = int.Parse(r["HaulierID"].ToString());
                 }
                 if (GetCloudData.IsReadable(r, "CustomerID", databaseType))
                 {
-                    CustomerID = int.Parse(r["CustomerID"].ToString());
+                    customerID = int.Parse(r["CustomerID"].ToString());
                 }
 
                 var unload = new Unload
@@ -96,10 +96,10 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     AcceptedLitres = decimal.Parse(r["AcceptedLitres"].ToString()),
                     TourRequest = new TourRequests().GetData(r, databaseType) as TourRequest,
                     TourRequestID = int.Parse(r["TourRequestID"].ToString()),
-                    VesselID = VesselID,
+                    VesselID = vesselID,
                     Vessel = new Vessels().GetData(r, databaseType) as Vessel,
-                    HaulierID = HaulierID,
-                    CustomerID = CustomerID
+                    HaulierID = haulierID,
+                    CustomerID = customerID
                 };
                 return unload;
             }

@@ -157,7 +157,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
         {
             // Starts true and turns false only when no user row has the same email, so true means
             // a duplicate exists.
-            bool noDuplicatesExist = true;
+            bool duplicatesExist = true;
 
             try
             {
@@ -176,7 +176,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                         {                            
                             if (!reader.HasRows)
                             {
-                                noDuplicatesExist = false;                               
+                                duplicatesExist = false;                               
                             }
                         }
                     }
@@ -187,7 +187,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MsSQL.Repositories
                 throw new Exception(ex.Message, ex.InnerException);
             }
 
-            return noDuplicatesExist;
+            return duplicatesExist;
         }
 
         #endregion

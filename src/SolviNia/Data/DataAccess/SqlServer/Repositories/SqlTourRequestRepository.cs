@@ -89,9 +89,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
                     if (tr.SolviNiaCSVs != null)
                     {
                         int solviNiaCSVIndex = (int)tr.SolviNiaCSVs.Count() * -1;
-                        foreach (SolviNiaCSV hscsv in tr.SolviNiaCSVs)
+                        foreach (SolviNiaCSV solviNiaCSV in tr.SolviNiaCSVs)
                         {
-                            hscsv.SolviNiaCSVID = solviNiaCSVIndex++;
+                            solviNiaCSV.SolviNiaCSVID = solviNiaCSVIndex++;
                         }
                     }
 
