@@ -87,7 +87,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                                 {
                                     // The value must fit in a short; a stored maximum above 32767
                                     // makes Parse throw an overflow exception.
-                                    truck.TankerIdNumber = (short)Int16.Parse(reader[0].ToString());
+                                    truck.TankerIdNumber = Int16.Parse(reader[0].ToString());
                                 }
                                 // Only the first row is read; an aggregate without GROUP BY never
                                 // yields more.

@@ -111,7 +111,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                                 {
                                     // The maximum must fit in a short; a larger stored value makes
                                     // Parse throw.
-                                    vessel.TransshipTankerId = (short)Int16.Parse(reader[0].ToString());
+                                    vessel.TransshipTankerId = Int16.Parse(reader[0].ToString());
                                 }
                                 // Only the single aggregate row is read.
                                 break;

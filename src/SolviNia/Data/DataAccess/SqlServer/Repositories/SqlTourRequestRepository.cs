@@ -58,7 +58,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
                     int cipIndex = 0;
                     if (tr.Cips != null)
                     {
-                        cipIndex = (int)tr.Cips.Count() * -1;
+                        cipIndex = tr.Cips.Count() * -1;
                         foreach (Cip cip in tr.Cips)
                         {
                             cip.CipID = cipIndex++;
@@ -66,29 +66,29 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
                     }
                     // Unlike Cips and SolviNiaCSVs, Drivers, Vendors, Routes and Unloads are not
                     // null-checked and must be non-null.
-                    int driverIndex = (int)tr.Drivers.Count() * -1;
+                    int driverIndex = tr.Drivers.Count() * -1;
                     foreach (Driver driver in tr.Drivers)
                     {
                         driver.DriverID = driverIndex++;
                     }
-                    int vendorIndex = (int)tr.Vendors.Count() * -1;
+                    int vendorIndex = tr.Vendors.Count() * -1;
                     foreach (Vendor vendor in tr.Vendors)
                     {
                         vendor.VendorID = vendorIndex++;
                     }
-                    int routeIndex = (int)tr.Routes.Count() * -1;
+                    int routeIndex = tr.Routes.Count() * -1;
                     foreach (Route route in tr.Routes)
                     {
                         route.RouteID = routeIndex++;
                     }
-                    int unloadIndex = (int)tr.Unloads.Count() * -1;
+                    int unloadIndex = tr.Unloads.Count() * -1;
                     foreach (Unload unload in tr.Unloads)
                     {
                         unload.UnloadID = unloadIndex++;
                     }
                     if (tr.SolviNiaCSVs != null)
                     {
-                        int solviNiaCSVIndex = (int)tr.SolviNiaCSVs.Count() * -1;
+                        int solviNiaCSVIndex = tr.SolviNiaCSVs.Count() * -1;
                         foreach (SolviNiaCSV solviNiaCSV in tr.SolviNiaCSVs)
                         {
                             solviNiaCSV.SolviNiaCSVID = solviNiaCSVIndex++;
@@ -132,7 +132,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
                     // with 4 errors, 2 of them new, the new ones get -4 and -3.
                     if (tr.Errors != null)
                     {
-                        int errorIndex = (int)tr.Errors.Count() * -1;
+                        int errorIndex = tr.Errors.Count() * -1;
                         foreach (Error e in tr.Errors.Where(e => e.ErrorID<1))
                         {
                             e.ErrorID = errorIndex++;

@@ -31,7 +31,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
         /// </summary>
         public IQueryable<Unload> GetUnloads()
         {
-            var unloads = (IQueryable<Unload>)dc.Unloads
+            var unloads = dc.Unloads
                 .AsNoTracking()
                 .Select(u => u);
 
