@@ -91,7 +91,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
             // equal to zero, which this query takes as a true reload. The GROUP BY stops one row
             // per matching unload; because it selects d.* while grouping on DepotID only, it
             // relies on the server allowing that.
-            string reloadDepotString = "SELECT d.* FROM Depots d " +
+            return "SELECT d.* FROM Depots d " +
 
              " JOIN TourRequests t ON d.DepotID = t.DepotID " +
 
@@ -100,7 +100,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
              " GROUP BY d.DepotID " +
 
              " ORDER BY d.DepotID;";
-            return reloadDepotString;
 
         }
 

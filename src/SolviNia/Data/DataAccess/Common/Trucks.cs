@@ -24,14 +24,13 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                Truck value = new Truck
+                return new Truck
                 {
                     TruckID = int.Parse(r["TruckID"].ToString()),
                     TankerIdNumber = short.Parse(r["TankerIdNumber"].ToString()),
                     RegNumber = r["RegNumber"].ToString(),
                     IsDeleted = r.GetBoolean(r.GetOrdinal("IsDeleted"))
                 };
-                return value;
             }
             catch (Exception ex)
             {

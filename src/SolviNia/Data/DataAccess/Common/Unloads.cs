@@ -35,13 +35,12 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                var unload = new Unload
+                return new Unload
                 {
                     UnloadID = int.Parse(r["UnloadID"].ToString()),
                     TourRequestID = int.Parse(r["TourRequestID"].ToString()),
                     UnloadStartDate = r.GetDateTime(r.GetOrdinal("UnloadStartDate")),
                 };
-                return unload;
             }
             catch (Exception ex)
             {
@@ -69,7 +68,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     customerID = int.Parse(r["CustomerID"].ToString());
                 }
 
-                var unload = new Unload
+                return new Unload
                 {
                     UnloadID = int.Parse(r["UnloadID"].ToString()),
                     LoadNumber = int.Parse(r["LoadNumber"].ToString()),
@@ -101,7 +100,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     HaulierID = haulierID,
                     CustomerID = customerID
                 };
-                return unload;
             }
             catch (Exception ex)
             {
@@ -137,13 +135,12 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
 
         public string GetUnloads(int vesselID)
         {
-            string commandString = "SELECT * FROM Unloads u " +
+            return "SELECT * FROM Unloads u " +
           " JOIN TourRequests t ON u.TourRequestID = t.TourRequestID " +
           " JOIN Vessels v ON u.VesselID = v.VesselID " +
           " WHERE u.VesselID = " + vesselID.ToString() + " AND u.RecievingCustNo = 0 " +
           " AND u.AcceptedLitres = 0 " +
           " ORDER BY u.LoadStartDate;";
-            return commandString;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                var vessel = new Vessel
+                return new Vessel
                 {
                     VesselID = int.Parse(r["VesselID"].ToString()),
                     TransshipTankerId = short.Parse(r["TransshipTankerId"].ToString()),
@@ -33,7 +33,6 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     VesselCapacity = short.Parse(r["VesselCapacity"].ToString()),
                     IsDeleted = r.GetBoolean(r.GetOrdinal("IsDeleted"))
                 };
-                return vessel;
             }
             catch (Exception ex)
             {
@@ -60,11 +59,10 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
 
         public string GetReloadVessels()
         {
-            string vesselString = "SELECT v.* FROM Vessels v " +
+            return "SELECT v.* FROM Vessels v " +
                 " JOIN Unloads u ON v.VesselID = u.VesselID AND u.RecievingCustNo = 0 " +
                 " GROUP BY v.VesselID " +
                 " ORDER BY v.VesselID;";
-            return vesselString;
         }
 
 

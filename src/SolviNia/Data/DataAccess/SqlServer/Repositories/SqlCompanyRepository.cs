@@ -98,11 +98,9 @@ namespace LanviTia.SolviNia.Data.DataAccess.SqlServer.Repositories
             bool backuped = false;
             try
             {
-                string sqlCommand = string.Empty;
-
                 // The path is sent as a parameter; FORMAT and INIT overwrite any backup already in
                 // that file.
-                sqlCommand = @"BACKUP DATABASE [SolviNia] TO  DISK = @filename WITH FORMAT, INIT,  NAME = N'SolviNia-Full Database Backup', SKIP, NOREWIND, NOUNLOAD,  STATS = 10";
+                string sqlCommand = @"BACKUP DATABASE [SolviNia] TO  DISK = @filename WITH FORMAT, INIT,  NAME = N'SolviNia-Full Database Backup', SKIP, NOREWIND, NOUNLOAD,  STATS = 10";
                 // BACKUP DATABASE cannot run inside a user transaction, so Entity Framework is
                 // told not to open one.
                 dc.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, sqlCommand, new SqlParameter("@filename", filename ?? string.Empty));
