@@ -184,7 +184,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                                 comUndo.ExecuteNonQuery();
                                 // ProcessStatus 1 is set on the object only. The rollback has
                                 // already discarded the database rows.
-                                tr.ProcessStatus = 1;
+                                tr.ProcessStatus = (short)ProcessStatus.Failed;
                                 tr.TourRequestID = tourRequestID;
                                 newRoutes.ForEach( r => r.RouteID = 0 );
                                 newUnloads.ForEach( u => u.UnloadID = 0 );
@@ -200,7 +200,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
                             comUndo.CommandText = "ROLLBACK;";
                             comUndo.ExecuteNonQuery();
                         }
-                        tr.ProcessStatus = 1;
+                        tr.ProcessStatus = (short)ProcessStatus.Failed;
                         tr.TourRequestID = tourRequestID;
                         newRoutes.ForEach( r => r.RouteID = 0 );
                         newUnloads.ForEach( u => u.UnloadID = 0 );
@@ -212,7 +212,7 @@ namespace LanviTia.SolviNia.Data.DataAccess.MySQL.Repositories
             {
                 // Reached for open or connection failures and for rethrown inner errors, so
                 // ProcessStatus is 1 on every failing path.
-                tr.ProcessStatus = 1;
+                tr.ProcessStatus = (short)ProcessStatus.Failed;
                 throw new Exception( ex.Message, ex.InnerException );
             }
 
