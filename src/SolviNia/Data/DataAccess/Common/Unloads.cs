@@ -35,13 +35,12 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                var unload = new Unload
+                return new Unload
                 {
                     UnloadID = int.Parse(r["UnloadID"].ToString()),
                     TourRequestID = int.Parse(r["TourRequestID"].ToString()),
                     UnloadStartDate = r.GetDateTime(r.GetOrdinal("UnloadStartDate")),
                 };
-                return unload;
             }
             catch (Exception ex)
             {
@@ -53,23 +52,23 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
         {
             try
             {
-                int? HaulierID = null;
-                int? CustomerID = null;
-                int? VesselID = null;
+                int? haulierID = null;
+                int? customerID = null;
+                int? vesselID = null;
                 if (GetCloudData.IsReadable(r, "VesselID", databaseType))
                 {
-                    VesselID = int.Parse(r["VesselID"].ToString());
+                    vesselID = int.Parse(r["VesselID"].ToString());
                 }
                 if (GetCloudData.IsReadable(r, "HaulierID", databaseType))
                 {
-                    HaulierID = int.Parse(r["HaulierID"].ToString());
+                    haulierID = int.Parse(r["HaulierID"].ToString());
                 }
                 if (GetCloudData.IsReadable(r, "CustomerID", databaseType))
                 {
-                    CustomerID = int.Parse(r["CustomerID"].ToString());
+                    customerID = int.Parse(r["CustomerID"].ToString());
                 }
 
-                var unload = new Unload
+                return new Unload
                 {
                     UnloadID = int.Parse(r["UnloadID"].ToString()),
                     LoadNumber = int.Parse(r["LoadNumber"].ToString()),
@@ -96,12 +95,11 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
                     AcceptedLitres = decimal.Parse(r["AcceptedLitres"].ToString()),
                     TourRequest = new TourRequests().GetData(r, databaseType) as TourRequest,
                     TourRequestID = int.Parse(r["TourRequestID"].ToString()),
-                    VesselID = VesselID,
+                    VesselID = vesselID,
                     Vessel = new Vessels().GetData(r, databaseType) as Vessel,
-                    HaulierID = HaulierID,
-                    CustomerID = CustomerID
+                    HaulierID = haulierID,
+                    CustomerID = customerID
                 };
-                return unload;
             }
             catch (Exception ex)
             {
@@ -137,13 +135,12 @@ namespace LanviTia.SolviNia.Data.DataAccess.Common
 
         public string GetUnloads(int vesselID)
         {
-            string commandString = "SELECT * FROM Unloads u " +
+            return "SELECT * FROM Unloads u " +
           " JOIN TourRequests t ON u.TourRequestID = t.TourRequestID " +
           " JOIN Vessels v ON u.VesselID = v.VesselID " +
           " WHERE u.VesselID = " + vesselID.ToString() + " AND u.RecievingCustNo = 0 " +
           " AND u.AcceptedLitres = 0 " +
           " ORDER BY u.LoadStartDate;";
-            return commandString;
         }
     }
 }
