@@ -74,7 +74,7 @@ namespace LanviTia.SolviNia.Business.Services
         public short GetNextTransshipTankerId()
         {
             short iRval = 0;
-            Vessel v = null; ;
+            Vessel v = null;
 
             if (EntityFrameWork)
             {
