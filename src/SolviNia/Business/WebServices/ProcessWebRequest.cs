@@ -48,7 +48,6 @@ namespace LanviTia.SolviNia.Business.WebServices
                   new EndpointAddress(_c.WebAddress));
 
                 #region Loading in the Request
-                int _innerErrorCount = 0;
                 int _count = 0;
                 // A null or empty collection is sent as an empty list, so the request never
                 // carries a null collection.
@@ -71,15 +70,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _cp.CipID;
 
                         _cip.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _cip = new List<HaulierData.Cip>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Drivers != null ? _tr.Drivers.Count : 0;
 
@@ -100,15 +96,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _dr.DriverID;
 
                         _driver.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _driver = new List<HaulierData.Driver>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Vendors != null ? _tr.Vendors.Count : 0;
 
@@ -137,15 +130,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.SampleNo = _v.SampleNo;
 
                         _vendor.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _vendor = new List<HaulierData.Vendor>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Routes != null ? _tr.Routes.Count : 0;
 
@@ -169,15 +159,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _r.RouteID;
 
                         _route.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _route = new List<HaulierData.Route>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Unloads != null ? _tr.Unloads.Count : 0;
 
@@ -214,7 +201,6 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _u.UnloadID;
 
                         _unload.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
