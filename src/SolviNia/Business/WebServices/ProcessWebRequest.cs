@@ -35,12 +35,12 @@ namespace LanviTia.SolviNia.Business.WebServices
             // policy errors.
             ServicePointManager.ServerCertificateValidationCallback = delegate (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
 
-            MRMI00015_HaulierData_OBClient c = null;
+            MRMI00015_HaulierData_OBClient client = null;
             try
             {
                 // "HTTPS_Port" must name a client endpoint in the application configuration, or
                 // construction throws.
-                c = new
+                client = new
                   MRMI00015_HaulierData_OBClient(
                   // which endpoint configuration to use
                   "HTTPS_Port",
@@ -225,11 +225,11 @@ namespace LanviTia.SolviNia.Business.WebServices
                 #region Processing Request
                 PasswordHelper passwordHelper = new PasswordHelper();
                 passwordHelper.EncryptedPassword = _c.WebPassword;
-                c.ClientCredentials.UserName.UserName = _c.WebUsername;
+                client.ClientCredentials.UserName.UserName = _c.WebUsername;
                 // The password is stored encrypted on the company and decrypted only just before
                 // the call.
-                c.ClientCredentials.UserName.Password = passwordHelper.DecryptWithByteArray();
-                var response = c.MRMI00015_HaulierData_IB(tourRequest);
+                client.ClientCredentials.UserName.Password = passwordHelper.DecryptWithByteArray();
+                var response = client.MRMI00015_HaulierData_IB(tourRequest);
 
                 // This is an exact, case-sensitive match. Any other result, including a null one,
                 // takes the failure path.
@@ -263,11 +263,11 @@ namespace LanviTia.SolviNia.Business.WebServices
                     // was.
                     _tr.ProcessStatus = 1;
 
-                    ReportServices.EmailService e1 = new ReportServices.EmailService();
+                    ReportServices.EmailService emailService = new ReportServices.EmailService();
                     // int.Parse throws on a non-numeric HaulierNumber. The report is sent before
                     // the file is moved, so if parsing or sending throws, the file stays where it
                     // was.
-                    e1.SendReport(_c, _d, _tr.CSVFilename, int.Parse(_tr.HaulierNumber), response.Errors, _er, logoEmail);
+                    emailService.SendReport(_c, _d, _tr.CSVFilename, int.Parse(_tr.HaulierNumber), response.Errors, _er, logoEmail);
 
                     FileSystem.MoveFile(processedFullFileName, Path.Combine(defaultImportPath, "Failed", cSVFileName + ".csv"), true);
                 }
@@ -283,10 +283,10 @@ namespace LanviTia.SolviNia.Business.WebServices
             {
                 // Runs on success and on failure, so the client is closed even when the call or a
                 // file move throws; a faulted client cannot be closed and is aborted.
-                if (c != null && c.State == CommunicationState.Faulted)
-                    c.Abort();
-                else if (c != null)
-                    c.Close();
+                if (client != null && client.State == CommunicationState.Faulted)
+                    client.Abort();
+                else if (client != null)
+                    client.Close();
             }
 
             // True only when the service answered "Success" and the file reached the Success
