@@ -196,7 +196,7 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.QualfProduct = _u.QualfProduct;
                         // Any flag of -1 or lower is sent as the single value -1. For example, -3
                         // becomes {-1} and 4 becomes {4}.
-                        _workObj.UnloadFlags = _u.UnloadFlags <= -1 ? new List<int> { -1 } : new List<int> { (int)_u.UnloadFlags };
+                        _workObj.UnloadFlags = _u.UnloadFlags <= -1 ? new List<int> { -1 } : new List<int> { _u.UnloadFlags };
                         _workObj.UpdateRecord = _u.UpdateRecord;
                         _workObj.ExternalId = _u.UnloadID;
 
