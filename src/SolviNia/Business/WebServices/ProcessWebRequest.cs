@@ -261,7 +261,7 @@ namespace LanviTia.SolviNia.Business.WebServices
 
                     // Set only on the failure path. A successful send leaves ProcessStatus as it
                     // was.
-                    _tr.ProcessStatus = 1;
+                    _tr.ProcessStatus = (short)ProcessStatus.Failed;
 
                     ReportServices.EmailService emailService = new ReportServices.EmailService();
                     // int.Parse throws on a non-numeric HaulierNumber. The report is sent before
