@@ -35,12 +35,12 @@ namespace LanviTia.SolviNia.Business.WebServices
             // policy errors.
             ServicePointManager.ServerCertificateValidationCallback = delegate (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
 
-            MRMI00015_HaulierData_OBClient c = null;
+            MRMI00015_HaulierData_OBClient client = null;
             try
             {
                 // "HTTPS_Port" must name a client endpoint in the application configuration, or
                 // construction throws.
-                c = new
+                client = new
                   MRMI00015_HaulierData_OBClient(
                   // which endpoint configuration to use
                   "HTTPS_Port",
@@ -48,7 +48,6 @@ namespace LanviTia.SolviNia.Business.WebServices
                   new EndpointAddress(_c.WebAddress));
 
                 #region Loading in the Request
-                int _innerErrorCount = 0;
                 int _count = 0;
                 // A null or empty collection is sent as an empty list, so the request never
                 // carries a null collection.
@@ -71,15 +70,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _cp.CipID;
 
                         _cip.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _cip = new List<HaulierData.Cip>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Drivers != null ? _tr.Drivers.Count : 0;
 
@@ -100,15 +96,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _dr.DriverID;
 
                         _driver.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _driver = new List<HaulierData.Driver>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Vendors != null ? _tr.Vendors.Count : 0;
 
@@ -137,15 +130,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.SampleNo = _v.SampleNo;
 
                         _vendor.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _vendor = new List<HaulierData.Vendor>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Routes != null ? _tr.Routes.Count : 0;
 
@@ -169,15 +159,12 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.ExternalId = _r.RouteID;
 
                         _route.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
                 {
                     _route = new List<HaulierData.Route>();
                 }
-
-                _innerErrorCount = 0;
 
                 _count = _tr.Unloads != null ? _tr.Unloads.Count : 0;
 
@@ -209,12 +196,11 @@ namespace LanviTia.SolviNia.Business.WebServices
                         _workObj.QualfProduct = _u.QualfProduct;
                         // Any flag of -1 or lower is sent as the single value -1. For example, -3
                         // becomes {-1} and 4 becomes {4}.
-                        _workObj.UnloadFlags = _u.UnloadFlags <= -1 ? new List<int> { -1 } : new List<int> { (int)_u.UnloadFlags };
+                        _workObj.UnloadFlags = _u.UnloadFlags <= -1 ? new List<int> { -1 } : new List<int> { _u.UnloadFlags };
                         _workObj.UpdateRecord = _u.UpdateRecord;
                         _workObj.ExternalId = _u.UnloadID;
 
                         _unload.Add(_workObj);
-                        _innerErrorCount = _innerErrorCount + 1;
                     }
                 }
                 else
@@ -239,11 +225,11 @@ namespace LanviTia.SolviNia.Business.WebServices
                 #region Processing Request
                 PasswordHelper passwordHelper = new PasswordHelper();
                 passwordHelper.EncryptedPassword = _c.WebPassword;
-                c.ClientCredentials.UserName.UserName = _c.WebUsername;
+                client.ClientCredentials.UserName.UserName = _c.WebUsername;
                 // The password is stored encrypted on the company and decrypted only just before
                 // the call.
-                c.ClientCredentials.UserName.Password = passwordHelper.DecryptWithByteArray();
-                var response = c.MRMI00015_HaulierData_IB(tourRequest);
+                client.ClientCredentials.UserName.Password = passwordHelper.DecryptWithByteArray();
+                var response = client.MRMI00015_HaulierData_IB(tourRequest);
 
                 // This is an exact, case-sensitive match. Any other result, including a null one,
                 // takes the failure path.
@@ -275,13 +261,13 @@ namespace LanviTia.SolviNia.Business.WebServices
 
                     // Set only on the failure path. A successful send leaves ProcessStatus as it
                     // was.
-                    _tr.ProcessStatus = 1;
+                    _tr.ProcessStatus = (short)ProcessStatus.Failed;
 
-                    ReportServices.EmailService e1 = new ReportServices.EmailService();
+                    ReportServices.EmailService emailService = new ReportServices.EmailService();
                     // int.Parse throws on a non-numeric HaulierNumber. The report is sent before
                     // the file is moved, so if parsing or sending throws, the file stays where it
                     // was.
-                    e1.SendReport(_c, _d, _tr.CSVFilename, int.Parse(_tr.HaulierNumber), response.Errors, _er, logoEmail);
+                    emailService.SendReport(_c, _d, _tr.CSVFilename, int.Parse(_tr.HaulierNumber), response.Errors, _er, logoEmail);
 
                     FileSystem.MoveFile(processedFullFileName, Path.Combine(defaultImportPath, "Failed", cSVFileName + ".csv"), true);
                 }
@@ -297,10 +283,10 @@ namespace LanviTia.SolviNia.Business.WebServices
             {
                 // Runs on success and on failure, so the client is closed even when the call or a
                 // file move throws; a faulted client cannot be closed and is aborted.
-                if (c != null && c.State == CommunicationState.Faulted)
-                    c.Abort();
-                else if (c != null)
-                    c.Close();
+                if (client != null && client.State == CommunicationState.Faulted)
+                    client.Abort();
+                else if (client != null)
+                    client.Close();
             }
 
             // True only when the service answered "Success" and the file reached the Success
