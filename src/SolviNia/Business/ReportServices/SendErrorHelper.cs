@@ -20,8 +20,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
             { 
                 new Error 
                 { 
-                    // -20 is the error number shown in the report row for this case.
-                    ErrorNumber = -20, 
+                    ErrorNumber = (int)ErrorDescription.FileProcessingFailed, 
                     ErrorDescription = string.Format(message + " '{0}'.",processedFullFileName),
                     ErrorType = ErrorTypes.Error
                 } 
