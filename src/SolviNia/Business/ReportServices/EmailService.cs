@@ -23,7 +23,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
         /// The depot list and both error lists may be null; a missing depot only changes the
         /// subject and leaves To empty, so delivery then rests on the Cc addresses alone.
         /// </summary>
-        public string SendReport(Company company, List<Depot> _depot, string _csvFileName, int depotNumber, List<Business.WebServices.HaulierData.Error> errors, List<Error> _er, string logoEmail)
+        public string SendReport(Company company, List<Depot> depots, string csvFileName, int depotNumber, List<Business.WebServices.HaulierData.Error> errors, List<Error> importErrors, string logoEmail)
         {
             // Stays empty on success, so callers get an empty string back; any failure is rethrown
             // instead of returned.
@@ -43,17 +43,17 @@ namespace LanviTia.SolviNia.Business.ReportServices
                     message.Cc.Add(new MailboxAddress(company.Name, company.WorkEmail));
                 }
 
-                Depot _d = null;
-                if (_depot != null)
+                Depot depot = null;
+                if (depots != null)
                 {
                     // Only the first depot with a matching number is used; duplicates in the list
                     // are ignored.
-                    _d = _depot.Where(d => d.Number == depotNumber).FirstOrDefault();
+                    depot = depots.Where(d => d.Number == depotNumber).FirstOrDefault();
                 }
-                if (_d != null)
+                if (depot != null)
                 {
-                    message.To.Add(new MailboxAddress(_d.Name, _d.Email));
-                    message.Subject = "SolviNia™ - Transmission Report - " + _d.Name + " Depot - Automated Email";
+                    message.To.Add(new MailboxAddress(depot.Name, depot.Email));
+                    message.Subject = "SolviNia™ - Transmission Report - " + depot.Name + " Depot - Automated Email";
                 }
                 else
                 {
@@ -66,7 +66,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
                 builder.TextBody = "Transmission Report";
 
                 // The ".csv" extension is appended here, so callers pass the file name without it.
-                string body = CreateReport(company, _csvFileName + ".csv", errors, _er);
+                string body = CreateReport(company, csvFileName + ".csv", errors, importErrors);
 
                 // Create the HTML version of our message
                 var image = builder.LinkedResources.Add(logoEmail);
@@ -88,7 +88,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
                 {
                     // Any certificate problem, such as an untrusted chain or name mismatch, makes
                     // the TLS handshake fail.
-                    client.ServerCertificateValidationCallback = (s, c, h, e) => e == SslPolicyErrors.None;
+                    client.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
                     if (company.SMTPSsl)
                     {
                         // SMTPSsl means implicit TLS from the first byte; otherwise the connection
@@ -130,7 +130,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
         /// totals and footer. The head opens &lt;tbody&gt; and tfooter closes it, so the two must
         /// stay paired.
         /// </summary>
-        private string CreateReport(Company company, string csvFileName, List<Business.WebServices.HaulierData.Error> errors, List<Error> _e)
+        private string CreateReport(Company company, string csvFileName, List<Business.WebServices.HaulierData.Error> errors, List<Error> importErrors)
         {
             string report = string.Empty;
             try
@@ -141,9 +141,9 @@ namespace LanviTia.SolviNia.Business.ReportServices
             
                 sb.Append(thead());
 
-                if (_e != null)
+                if (importErrors != null)
                 {
-                    foreach (var error in _e)
+                    foreach (var error in importErrors)
                     {
                         sb.Append(tbodyErrors(error));
                     }
@@ -159,7 +159,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
 
                 // The total covers both lists, with a null list counting as zero; e.g. 3 + 2 gives
                 // "Total Errors 5".
-                int totalErrors = (errors != null ? errors.Count() : 0) + (_e != null ? _e.Count() : 0);
+                int totalErrors = (errors != null ? errors.Count() : 0) + (importErrors != null ? importErrors.Count() : 0);
 
                 sb.Append(tfooter(company, totalErrors));
 

@@ -14,9 +14,9 @@ namespace LanviTia.SolviNia.Business.ReportServices
         /// Sends the failing file's report with one synthetic error, then the internal diagnostics
         /// only when an exception is given.
         /// </summary>
-        public static void Send(Company c, Exception e, string message, string cSVFileName, string logoEmail, string processedFullFileName)
+        public static void Send(Company company, Exception e, string message, string cSVFileName, string logoEmail, string processedFullFileName)
         {
-            List<Error> _e = new List<Error>() 
+            List<Error> errors = new List<Error>() 
             { 
                 new Error 
                 { 
@@ -27,7 +27,7 @@ namespace LanviTia.SolviNia.Business.ReportServices
             };
             // No depot list and depot 0 give the "unknown depot" subject, so the report goes only
             // to the company Cc addresses.
-            new EmailService().SendReport(c, null, cSVFileName, 0, null, _e, logoEmail);
+            new EmailService().SendReport(company, null, cSVFileName, 0, null, errors, logoEmail);
             if (e!=null){
                 // Static and shared: SendError puts its error after this value and then clears it,
                 // so it must be set right before each call.
