@@ -18,15 +18,15 @@ namespace LanviTia.Generic.Business.Services
         {
             try
             {
-                var m = new MailMessage();
-                var sc = new SmtpClient();
+                var mail = new MailMessage();
+                var client = new SmtpClient();
 
                 // AppName must be set before the first call or ToLower throws, which ends in the
                 // catch below.
-                m.From = new System.Net.Mail.MailAddress(AppName.ToLower() + "@mail.example", AppName + " Error");
-                m.To.Add(new MailAddress(AppName.ToLower() + "error@mail.example", "LanviTia™"));
-                m.Subject = "Error Message";
-                m.IsBodyHtml = false;
+                mail.From = new MailAddress(AppName.ToLower() + "@mail.example", AppName + " Error");
+                mail.To.Add(new MailAddress(AppName.ToLower() + "error@mail.example", "LanviTia™"));
+                mail.Subject = "Error Message";
+                mail.IsBodyHtml = false;
 
                 string msg = null;
                 msg += AppName + " Error - Occurred on " + DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString() + Environment.NewLine + Environment.NewLine;
@@ -47,26 +47,26 @@ namespace LanviTia.Generic.Business.Services
 
                 // Host name lookup and the public address request below run before sending, so a
                 // slow network delays the error email.
-                string _h = Dns.GetHostName();
-                msg += Environment.NewLine + string.Format("Local Machine's Host Name: " + _h);
+                string hostName = Dns.GetHostName();
+                msg += Environment.NewLine + string.Format("Local Machine's Host Name: " + hostName);
 
                 // IP Addresses
-                IPHostEntry _e = Dns.GetHostEntry(_h);
-                IPAddress[] _ip = _e.AddressList;
-                for (int i = 0; i < _ip.Length; i++)
+                IPHostEntry hostEntry = Dns.GetHostEntry(hostName);
+                IPAddress[] addresses = hostEntry.AddressList;
+                for (int i = 0; i < addresses.Length; i++)
                 {
-                    msg += Environment.NewLine + string.Format("IP Address {0}: {1} ", i, _ip[i].ToString());
+                    msg += Environment.NewLine + string.Format("IP Address {0}: {1} ", i, addresses[i].ToString());
                 }
 
                 // Internet Address
                 msg += Environment.NewLine + string.Format("Internet Address: {0}", NetworkAddress.GetInternetAddress());
 
                 // Version Number
-                Version _v = Assembly.GetExecutingAssembly().GetName().Version;
+                Version version = Assembly.GetExecutingAssembly().GetName().Version;
 
                 // The version reported is that of the assembly holding this class, not the calling
                 // application.
-                msg += Environment.NewLine + string.Format("Version: v{0}.{1}.{2}.{3}", _v.Major, _v.Minor, _v.Build, _v.Revision);
+                msg += Environment.NewLine + string.Format("Version: v{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
 
                 // Login Name
                 msg += Environment.NewLine + string.Format("Current Logged UserName: " + Environment.UserName);
@@ -77,15 +77,15 @@ namespace LanviTia.Generic.Business.Services
                 // OS Version
                 msg += Environment.NewLine + string.Format("OS Version: " + Environment.OSVersion.VersionString);
 
-                m.Body = msg;
-                sc.Host = "smtp.gmail.com";
-                sc.Port = 587;
-                PasswordHelper p = new PasswordHelper();
+                mail.Body = msg;
+                client.Host = "smtp.gmail.com";
+                client.Port = 587;
+                PasswordHelper passwordHelper = new PasswordHelper();
                 // The SMTP password is stored encrypted in code and decrypted only at send time.
-                p.EncryptedPassword = "ENCRYPTED_PASSWORD_PLACEHOLDER";
-                sc.Credentials = new NetworkCredential("noreply@mail.example", p.DecryptWithByteArray());
-                sc.EnableSsl = true;
-                sc.Send(m);
+                passwordHelper.EncryptedPassword = "ENCRYPTED_PASSWORD_PLACEHOLDER";
+                client.Credentials = new NetworkCredential("noreply@mail.example", passwordHelper.DecryptWithByteArray());
+                client.EnableSsl = true;
+                client.Send(mail);
             }
             catch (Exception ex)
             {
