@@ -51,9 +51,9 @@ namespace LanviTia.Generic.Business.Model
         {
             if (beginValues != null)
             {
-                foreach (var value in beginValues)
+                foreach (var entry in beginValues)
                 {
-                    value.Key.SetValue(this, value.Value);
+                    entry.Key.SetValue(this, entry.Value);
                 }
                 beginValues = null;
             }
@@ -77,8 +77,8 @@ namespace LanviTia.Generic.Business.Model
         /// </summary>
         public bool DeletedChanged()
         {
-            var isDeleted = beginValues?.Keys.FirstOrDefault(p => p.Name == "IsDeleted");
-            return isDeleted != null && !Equals(isDeleted.GetValue(this), beginValues[isDeleted]);
+            var isDeletedProperty = beginValues?.Keys.FirstOrDefault(p => p.Name == "IsDeleted");
+            return isDeletedProperty != null && !Equals(isDeletedProperty.GetValue(this), beginValues[isDeletedProperty]);
         }
 
         protected virtual string ValidateProperty(string propertyName)

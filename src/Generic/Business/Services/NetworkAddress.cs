@@ -20,10 +20,10 @@ namespace LanviTia.Generic.Business.Services
                 using (WebResponse response = wr.GetResponse())
                 using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                 {
-                    string ipaddress = sr.ReadToEnd().Trim();
+                    string responseText = sr.ReadToEnd().Trim();
                     // For example, "...Current IP Address: x</body>" splits at ':', drops the
                     // leading space and cuts at '<', giving "x".
-                    string[] strArray = ipaddress.Split(':');
+                    string[] strArray = responseText.Split(':');
                     string address = strArray[1].Substring(1);
                     string[] strAddress = address.Split('<');
                     result = strAddress[0];
