@@ -95,10 +95,10 @@ namespace LanviTia.SolviNia.UI.Forms
         {
             InitializeComponent();
 
-            var cancelPrevious = new CommandBinding(GenericCommands.PreviousPage);
-            cancelPrevious.Executed += cmdPrevioustPage_Executed;
-            cancelPrevious.CanExecute += cmdPreviousPage_CanExecute;
-            CommandBindings.Add(cancelPrevious);
+            var cmdPrevious = new CommandBinding(GenericCommands.PreviousPage);
+            cmdPrevious.Executed += cmdPreviousPage_Executed;
+            cmdPrevious.CanExecute += cmdPreviousPage_CanExecute;
+            CommandBindings.Add(cmdPrevious);
 
             var cmdNext = new CommandBinding(GenericCommands.NextPage);
             cmdNext.Executed += cmdNextPage_Executed;
@@ -508,8 +508,8 @@ namespace LanviTia.SolviNia.UI.Forms
                         {
                             RuPage3.startDate24hrReload = null;
                             CollectionViewSource.GetDefaultView(RuPage3.reloadUpdateDataGridUC.reloadUpdateDataGrid.ItemsSource).Refresh();
-                            var hauierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
-                            if (hauierID == 0)
+                            var haulierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
+                            if (haulierID == 0)
                             {
                                 RuPage3.reloadUpdateEdit.cboHauliers.SelectedIndex = 0;
                             }
@@ -530,8 +530,8 @@ namespace LanviTia.SolviNia.UI.Forms
                         {
                             RuPage3.startDate24hrReload = null;
                             CollectionViewSource.GetDefaultView(RuPage3.reloadUpdateDataGridUC.reloadUpdateDataGrid.ItemsSource).Refresh();
-                            var hauierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
-                            if (hauierID == 0)
+                            var haulierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
+                            if (haulierID == 0)
                             {
                                 RuPage3.reloadUpdateEdit.cboHauliers.SelectedIndex = 0;
                             }
@@ -573,9 +573,9 @@ namespace LanviTia.SolviNia.UI.Forms
                     RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid.SelectedIndex = -1;
                     RuPage3 = new RUPage3();
                     RuPage3.reloadUpdateDataGridUC.Mlf = this;
-                    var rup2Event = RuPage2.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
-                    var rup3Event = RuPage3.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
-                    rup3Event.Source = rup2Event.Source;
+                    var rup2ViewSource = RuPage2.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
+                    var rup3ViewSource = RuPage3.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
+                    rup3ViewSource.Source = rup2ViewSource.Source;
                     RuPage3.reloadUpdateDataGridUC.IsEnabled = false;
                     resetFormSize.Visibility = Visibility.Collapsed;
                     FrmManifest.Navigate(ruPage1);
@@ -628,7 +628,7 @@ namespace LanviTia.SolviNia.UI.Forms
             }
         }
 
-        private void cmdPrevioustPage_Executed(object sender, ExecutedRoutedEventArgs e)
+        private void cmdPreviousPage_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             var isWaitFormVisible = false;
             if (startPage.rbPreferences.IsChecked.Value)
