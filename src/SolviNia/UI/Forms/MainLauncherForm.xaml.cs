@@ -766,8 +766,7 @@ namespace LanviTia.SolviNia.UI.Forms
                 imgSolviNia.Opacity = 0.15;
                 if (page.GetType().Name == "RUPage2")
                 {
-                    DataGridCell firstCell = null;
-                    firstCell = DataGridHelper.GetCell(RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid, 0, 6);
+                    DataGridCell firstCell = DataGridHelper.GetCell(RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid, 0, 6);
                     if (firstCell != null && !FrmManifest.CanGoForward)
                     {
                         var focusElement = Keyboard.FocusedElement as FrameworkElement;
@@ -1156,7 +1155,6 @@ namespace LanviTia.SolviNia.UI.Forms
             if (e.Key == Key.F1)
             {
                 e.Handled = true;
-                var focusedElement = e.OriginalSource as FrameworkElement;
                 if (HelpForm == null)
                 {
                     HelpForm = new HelpForm();
