@@ -55,7 +55,7 @@ namespace LanviTia.SolviNia.UI.Forms
         private static BackgroundWorker bw_LicenceCheck;
         private static bool hasGoneFullScreen;
 
-        private readonly BackgroundWorker lcbw;
+        private readonly BackgroundWorker bw_LoadCompany;
 
         public static bool EnableLoginUserModule { get; set; }
 
@@ -156,18 +156,18 @@ namespace LanviTia.SolviNia.UI.Forms
             wizardButtons.version.Text = string.Format("v{0}.{1}.{2}.{3}", ver.Major, ver.Minor, ver.Build, ver.Revision);
             hasGoneFullScreen = false;
 
-            lcbw = new BackgroundWorker();
-            lcbw.DoWork += lcbw_DoWork;
-            lcbw.RunWorkerCompleted += lcbw_RunWorkerCompleted;
+            bw_LoadCompany = new BackgroundWorker();
+            bw_LoadCompany.DoWork += bw_LoadCompany_DoWork;
+            bw_LoadCompany.RunWorkerCompleted += bw_LoadCompany_RunWorkerCompleted;
         }
 
-        private void lcbw_DoWork(object sender, DoWorkEventArgs e)
+        private void bw_LoadCompany_DoWork(object sender, DoWorkEventArgs e)
         {
             var companyService = new CompanyService(true);
             App.Company = companyService.GetCompany();
         }
 
-        private void lcbw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void bw_LoadCompany_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (e.Error != null)
                 MessageBoxHelper.ShowOk(this, "The company could not be read." + Environment.NewLine + Environment.NewLine + e.Error.Message, MessageBoxType.Warning);
@@ -652,7 +652,7 @@ namespace LanviTia.SolviNia.UI.Forms
                         wf.Show();
                         isWaitFormVisible = true;
 
-                        lcbw.RunWorkerAsync();
+                        bw_LoadCompany.RunWorkerAsync();
                     }
                 }
                 SavePropertyChanges();
