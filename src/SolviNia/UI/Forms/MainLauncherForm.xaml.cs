@@ -326,7 +326,7 @@ namespace LanviTia.SolviNia.UI.Forms
         }
         #endregion
 
-        #region " Even Handles "
+        #region " Event Handlers "
 
         #region " Commands "
 
