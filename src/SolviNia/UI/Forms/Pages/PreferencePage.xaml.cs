@@ -120,7 +120,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         {            
             if (e.Error != null)
                 MessageBoxHelper.ShowOk(Mlf, "Users could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
-            usersViewSource.Source = u;
+            usersViewSource.Source = users;
             // usersView is the grid's default view over the same source. The user command checks
             // and the Save and Cancel paths act on this view.
             usersView = CollectionViewSource.GetDefaultView(userDataGridUC.ItemsSource) as ListCollectionView;
@@ -129,14 +129,14 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             // loaded.
             enableUserLoginModule.IsEnabled = MainLauncherForm.EnableLoginUserModule;
         }
-        private ObservableCollection<User> u = null;
+        private ObservableCollection<User> users = null;
         /// <summary>
         /// This runs off the UI thread. It only stores the returned collection and does not touch
         /// any control.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
-            u = Mlf.CheckForRegisteredUser();
+            users = Mlf.CheckForRegisteredUser();
         }               
         #endregion
         #endregion
