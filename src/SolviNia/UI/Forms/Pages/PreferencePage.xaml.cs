@@ -2917,7 +2917,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 
         internal bool CanSave_Helper()
         {
-            bool hdasChanged = false;
+            bool hasChanged = false;
 
             int tabindx = preferenceTabs.SelectedIndex;
             switch (tabindx)
@@ -2931,52 +2931,52 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                         // Force update of bingings
                         this.errorCodeEdit.errorCodeDescription.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
-                        hdasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
+                        hasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
                     }
                     break;
                 case 4:
                     if ((this.truckDataGridUC.truckDataGrid.SelectedIndex != -1) && this.truckEdit.Save_Helper())
                     {
-                        hdasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
+                        hasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
                     }
                     break;
                 case 5:
                     if ((this.vesselDataGridUC.vesselDataGrid.SelectedIndex != -1) && this.vesselEdit.Save_Helper())
                     {
-                        hdasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
+                        hasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 6:
                     // Depots validate with false here. Save_Helper passes true for the same tab.
                     if ((this.depotDataGridUC.depotDataGrid.SelectedIndex != -1) && this.depotEdit.Save_Helper(false))
                     {
-                        hdasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
+                        hasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
                     }
                     else
                     {
-                        hdasChanged = false;
+                        hasChanged = false;
                     }
                     break;
                 case 7:
                     if ((this.customerDataGridUC.customerDataGrid.SelectedIndex != -1) && this.customerEdit.Save_Helper())
                     {
-                        hdasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
+                        hasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 8:
                     if ((this.haulierDataGridUC.haulierDataGrid.SelectedIndex != -1) && this.haulierEdit.Save_Helper(false))
                     {
-                        hdasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
+                        hasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 9:
                     if ((this.userDataGridUC.userDataGrid.SelectedIndex != -1) && this.userEdit.Save_Helper())
                     {
-                        hdasChanged = ((User)usersView.CurrentItem).HasChanges;
+                        hasChanged = ((User)usersView.CurrentItem).HasChanges;
                     }
                     break;
             }
-            return hdasChanged;
+            return hasChanged;
         }
         /// <summary>
         /// Same selection and HasChanges test as CanSave_Helper, but without running the edit
@@ -2984,7 +2984,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// </summary>
         internal bool HasChanges_Helper()
         {
-            bool hdasChanged = false;
+            bool hasChanged = false;
 
             int tabindx = preferenceTabs.SelectedIndex;
             switch (tabindx)
@@ -2994,47 +2994,47 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // then never attempted.
                     if ((this.errorCodeDataGridUC.errorCodeDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
+                        hasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
                     }
                     break;
                 case 4:
                     if ((this.truckDataGridUC.truckDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
+                        hasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
                     }
                     break;
                 case 5:
                     if ((this.vesselDataGridUC.vesselDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
+                        hasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 6:
                     if ((this.depotDataGridUC.depotDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
+                        hasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 7:
                     if ((this.customerDataGridUC.customerDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
+                        hasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 8:
                     if ((this.haulierDataGridUC.haulierDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
+                        hasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 9:
                     if ((this.userDataGridUC.userDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((User)usersView.CurrentItem).HasChanges;
+                        hasChanged = ((User)usersView.CurrentItem).HasChanges;
                     }
                     break;
             }
-            return hdasChanged;
+            return hasChanged;
         }
     }
 }
