@@ -1699,11 +1699,11 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             {
                 case 3:
                     errorCodeDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in errorCodeDataGridUC.errorCodeDataGrid.Columns)
+                    foreach (DataGridColumn column in errorCodeDataGridUC.errorCodeDataGrid.Columns)
                     {
                         // Sorting while an add is open would reorder the view and move CurrentItem
                         // away from the row being edited.
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1740,9 +1740,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 4:
                     truckDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in truckDataGridUC.truckDataGrid.Columns)
+                    foreach (DataGridColumn column in truckDataGridUC.truckDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1777,9 +1777,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 5:
                     vesselDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in vesselDataGridUC.vesselDataGrid.Columns)
+                    foreach (DataGridColumn column in vesselDataGridUC.vesselDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1815,9 +1815,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 6:
                     depotDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in depotDataGridUC.depotDataGrid.Columns)
+                    foreach (DataGridColumn column in depotDataGridUC.depotDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1853,9 +1853,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 7:
                     customerDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in customerDataGridUC.customerDataGrid.Columns)
+                    foreach (DataGridColumn column in customerDataGridUC.customerDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1890,9 +1890,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 8:
                     haulierDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in haulierDataGridUC.haulierDataGrid.Columns)
+                    foreach (DataGridColumn column in haulierDataGridUC.haulierDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1927,9 +1927,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                 case 9:
                     userDataGridUC.IsEditingRow = isEnabled;
 
-                    foreach (DataGridColumn dtgr in userDataGridUC.userDataGrid.Columns)
+                    foreach (DataGridColumn column in userDataGridUC.userDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
