@@ -2181,16 +2181,16 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             }
         }
         /// <summary>
-        /// Despite the name, true disables the listed tabs and false enables them. Customers and
+        /// True disables the listed tabs and false enables them. Customers and
         /// hauliers are not affected.
         /// </summary>
-        public void disableDataTabs(bool isEnabled)
+        public void disableDataTabs(bool disable)
         {
-            errorsTab.IsEnabled = !isEnabled;
-            trucksTab.IsEnabled = !isEnabled;
-            vesselsTab.IsEnabled = !isEnabled;
-            depotsTab.IsEnabled = !isEnabled;
-            usersTab.IsEnabled = !isEnabled;
+            errorsTab.IsEnabled = !disable;
+            trucksTab.IsEnabled = !disable;
+            vesselsTab.IsEnabled = !disable;
+            depotsTab.IsEnabled = !disable;
+            usersTab.IsEnabled = !disable;
         }
 
         public System.Windows.Media.ImageSource ImageSource_FromFile(string strFullyQualifiedFilename)
