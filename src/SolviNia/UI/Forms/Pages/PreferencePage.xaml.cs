@@ -168,7 +168,6 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// server change.
         /// </summary>
         public string orginalServerName;
-        private string solviNiaServer = string.Empty;
 
         public bool serverFailed;
 
@@ -1565,7 +1564,6 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// </summary>
         private void dataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            var uie = sender as UIElement;
             if (Key.Return == e.Key)
             {
                 e.Handled = true;
