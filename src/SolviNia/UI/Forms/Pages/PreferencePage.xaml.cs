@@ -525,11 +525,11 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // gets 7001.
                     short tankerIdNumber = trucks.GetNextTankerIdNumber();
 
-                    // The cast reaches the generic UpDownBase Minimum, which is an int?.
+                    // The up-down's Minimum is an int?.
                     // Convert.ToInt16 then narrows it to the short ID; the largest configured
                     // minimum, 9401, fits.
                     if (tankerIdNumber == 0)
-                        tr.TankerIdNumber = Convert.ToInt16(((Xceed.Wpf.Toolkit.Primitives.UpDownBase<Nullable<int>>)truckEdit.tankerIdNumber).Minimum);
+                        tr.TankerIdNumber = Convert.ToInt16(truckEdit.tankerIdNumber.Minimum);
                     else
                         tr.TankerIdNumber = tankerIdNumber;
 
@@ -547,7 +547,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // Same fallback as trucks: zero from the service gives the vessel band's
                     // Minimum, for example 401 for MilkHaulier 0.
                     if (transshipTankerId == 0)
-                        v.TransshipTankerId = Convert.ToInt16(((Xceed.Wpf.Toolkit.Primitives.UpDownBase<Nullable<int>>)vesselEdit.transshipTankerId).Minimum);
+                        v.TransshipTankerId = Convert.ToInt16(vesselEdit.transshipTankerId.Minimum);
                     else
                         v.TransshipTankerId = transshipTankerId;
 
