@@ -592,7 +592,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // A new haulier starts with default values. The service created here is not
                     // used for a number.
                     Haulier hc = new Haulier();
-                    HaulierService haulCmpnys = new HaulierService(true);
+                    HaulierService hauliers = new HaulierService(true);
 
                     this.HauliersView.AddNewItem(hc);
                     HauliersViewSource.View.MoveCurrentTo(hc);
