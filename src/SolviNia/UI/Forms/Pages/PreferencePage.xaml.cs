@@ -2926,7 +2926,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // changed.
                     if ((this.errorCodeDataGridUC.errorCodeDataGrid.SelectedIndex != -1) && this.errorCodeEdit.Save_Helper())
                     {
-                        // Force update of bingings
+                        // Force update of bindings
                         this.errorCodeEdit.errorCodeDescription.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
                         hasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
