@@ -55,7 +55,7 @@ namespace LanviTia.SolviNia.UI.Forms
         private static BackgroundWorker bw_LicenceCheck;
         private static bool hasGoneFullScreen;
 
-        private readonly BackgroundWorker lcbw;
+        private readonly BackgroundWorker bw_LoadCompany;
 
         public static bool EnableLoginUserModule { get; set; }
 
@@ -95,10 +95,10 @@ namespace LanviTia.SolviNia.UI.Forms
         {
             InitializeComponent();
 
-            var cancelPrevious = new CommandBinding(GenericCommands.PreviousPage);
-            cancelPrevious.Executed += cmdPrevioustPage_Executed;
-            cancelPrevious.CanExecute += cmdPreviousPage_CanExecute;
-            CommandBindings.Add(cancelPrevious);
+            var cmdPrevious = new CommandBinding(GenericCommands.PreviousPage);
+            cmdPrevious.Executed += cmdPreviousPage_Executed;
+            cmdPrevious.CanExecute += cmdPreviousPage_CanExecute;
+            CommandBindings.Add(cmdPrevious);
 
             var cmdNext = new CommandBinding(GenericCommands.NextPage);
             cmdNext.Executed += cmdNextPage_Executed;
@@ -156,18 +156,18 @@ namespace LanviTia.SolviNia.UI.Forms
             wizardButtons.version.Text = string.Format("v{0}.{1}.{2}.{3}", ver.Major, ver.Minor, ver.Build, ver.Revision);
             hasGoneFullScreen = false;
 
-            lcbw = new BackgroundWorker();
-            lcbw.DoWork += lcbw_DoWork;
-            lcbw.RunWorkerCompleted += lcbw_RunWorkerCompleted;
+            bw_LoadCompany = new BackgroundWorker();
+            bw_LoadCompany.DoWork += bw_LoadCompany_DoWork;
+            bw_LoadCompany.RunWorkerCompleted += bw_LoadCompany_RunWorkerCompleted;
         }
 
-        private void lcbw_DoWork(object sender, DoWorkEventArgs e)
+        private void bw_LoadCompany_DoWork(object sender, DoWorkEventArgs e)
         {
             var companyService = new CompanyService(true);
             App.Company = companyService.GetCompany();
         }
 
-        private void lcbw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void bw_LoadCompany_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (e.Error != null)
                 MessageBoxHelper.ShowOk(this, "The company could not be read." + Environment.NewLine + Environment.NewLine + e.Error.Message, MessageBoxType.Warning);
@@ -326,7 +326,7 @@ namespace LanviTia.SolviNia.UI.Forms
         }
         #endregion
 
-        #region " Even Handles "
+        #region " Event Handlers "
 
         #region " Commands "
 
@@ -508,8 +508,8 @@ namespace LanviTia.SolviNia.UI.Forms
                         {
                             RuPage3.startDate24hrReload = null;
                             CollectionViewSource.GetDefaultView(RuPage3.reloadUpdateDataGridUC.reloadUpdateDataGrid.ItemsSource).Refresh();
-                            var hauierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
-                            if (hauierID == 0)
+                            var haulierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
+                            if (haulierID == 0)
                             {
                                 RuPage3.reloadUpdateEdit.cboHauliers.SelectedIndex = 0;
                             }
@@ -530,8 +530,8 @@ namespace LanviTia.SolviNia.UI.Forms
                         {
                             RuPage3.startDate24hrReload = null;
                             CollectionViewSource.GetDefaultView(RuPage3.reloadUpdateDataGridUC.reloadUpdateDataGrid.ItemsSource).Refresh();
-                            var hauierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
-                            if (hauierID == 0)
+                            var haulierID = (RuPage3.reloadUpdateEdit.DataContext as Vessel).HaulierID;
+                            if (haulierID == 0)
                             {
                                 RuPage3.reloadUpdateEdit.cboHauliers.SelectedIndex = 0;
                             }
@@ -573,9 +573,9 @@ namespace LanviTia.SolviNia.UI.Forms
                     RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid.SelectedIndex = -1;
                     RuPage3 = new RUPage3();
                     RuPage3.reloadUpdateDataGridUC.Mlf = this;
-                    var rup2Event = RuPage2.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
-                    var rup3Event = RuPage3.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
-                    rup3Event.Source = rup2Event.Source;
+                    var rup2ViewSource = RuPage2.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
+                    var rup3ViewSource = RuPage3.Resources["UnloadCollectionViewSource"] as CollectionViewSource;
+                    rup3ViewSource.Source = rup2ViewSource.Source;
                     RuPage3.reloadUpdateDataGridUC.IsEnabled = false;
                     resetFormSize.Visibility = Visibility.Collapsed;
                     FrmManifest.Navigate(ruPage1);
@@ -628,7 +628,7 @@ namespace LanviTia.SolviNia.UI.Forms
             }
         }
 
-        private void cmdPrevioustPage_Executed(object sender, ExecutedRoutedEventArgs e)
+        private void cmdPreviousPage_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             var isWaitFormVisible = false;
             if (startPage.rbPreferences.IsChecked.Value)
@@ -652,7 +652,7 @@ namespace LanviTia.SolviNia.UI.Forms
                         wf.Show();
                         isWaitFormVisible = true;
 
-                        lcbw.RunWorkerAsync();
+                        bw_LoadCompany.RunWorkerAsync();
                     }
                 }
                 SavePropertyChanges();
@@ -766,8 +766,7 @@ namespace LanviTia.SolviNia.UI.Forms
                 imgSolviNia.Opacity = 0.15;
                 if (page.GetType().Name == "RUPage2")
                 {
-                    DataGridCell firstCell = null;
-                    firstCell = DataGridHelper.GetCell(RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid, 0, 6);
+                    DataGridCell firstCell = DataGridHelper.GetCell(RuPage2.reloadUpdateDataGridUC.reloadUpdateDataGrid, 0, 6);
                     if (firstCell != null && !FrmManifest.CanGoForward)
                     {
                         var focusElement = Keyboard.FocusedElement as FrameworkElement;
@@ -1156,7 +1155,6 @@ namespace LanviTia.SolviNia.UI.Forms
             if (e.Key == Key.F1)
             {
                 e.Handled = true;
-                var focusedElement = e.OriginalSource as FrameworkElement;
                 if (HelpForm == null)
                 {
                     HelpForm = new HelpForm();

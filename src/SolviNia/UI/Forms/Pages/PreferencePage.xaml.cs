@@ -120,7 +120,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         {            
             if (e.Error != null)
                 MessageBoxHelper.ShowOk(Mlf, "Users could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
-            usersViewSource.Source = u;
+            usersViewSource.Source = users;
             // usersView is the grid's default view over the same source. The user command checks
             // and the Save and Cancel paths act on this view.
             usersView = CollectionViewSource.GetDefaultView(userDataGridUC.ItemsSource) as ListCollectionView;
@@ -129,14 +129,14 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             // loaded.
             enableUserLoginModule.IsEnabled = MainLauncherForm.EnableLoginUserModule;
         }
-        private ObservableCollection<User> u = null;
+        private ObservableCollection<User> users = null;
         /// <summary>
         /// This runs off the UI thread. It only stores the returned collection and does not touch
         /// any control.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
-            u = Mlf.CheckForRegisteredUser();
+            users = Mlf.CheckForRegisteredUser();
         }               
         #endregion
         #endregion
@@ -168,7 +168,6 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// server change.
         /// </summary>
         public string orginalServerName;
-        private string solviNiaServer = string.Empty;
 
         public bool serverFailed;
 
@@ -526,11 +525,11 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // gets 7001.
                     short tankerIdNumber = trucks.GetNextTankerIdNumber();
 
-                    // The cast reaches the generic UpDownBase Minimum, which is an int?.
+                    // The up-down's Minimum is an int?.
                     // Convert.ToInt16 then narrows it to the short ID; the largest configured
                     // minimum, 9401, fits.
                     if (tankerIdNumber == 0)
-                        tr.TankerIdNumber = Convert.ToInt16(((Xceed.Wpf.Toolkit.Primitives.UpDownBase<Nullable<int>>)truckEdit.tankerIdNumber).Minimum);
+                        tr.TankerIdNumber = Convert.ToInt16(truckEdit.tankerIdNumber.Minimum);
                     else
                         tr.TankerIdNumber = tankerIdNumber;
 
@@ -548,7 +547,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // Same fallback as trucks: zero from the service gives the vessel band's
                     // Minimum, for example 401 for MilkHaulier 0.
                     if (transshipTankerId == 0)
-                        v.TransshipTankerId = Convert.ToInt16(((Xceed.Wpf.Toolkit.Primitives.UpDownBase<Nullable<int>>)vesselEdit.transshipTankerId).Minimum);
+                        v.TransshipTankerId = Convert.ToInt16(vesselEdit.transshipTankerId.Minimum);
                     else
                         v.TransshipTankerId = transshipTankerId;
 
@@ -593,7 +592,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // A new haulier starts with default values. The service created here is not
                     // used for a number.
                     Haulier hc = new Haulier();
-                    HaulierService haulCmpnys = new HaulierService(true);
+                    HaulierService hauliers = new HaulierService(true);
 
                     this.HauliersView.AddNewItem(hc);
                     HauliersViewSource.View.MoveCurrentTo(hc);
@@ -1565,7 +1564,6 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// </summary>
         private void dataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            var uie = sender as UIElement;
             if (Key.Return == e.Key)
             {
                 e.Handled = true;
@@ -1699,11 +1697,11 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             {
                 case 3:
                     errorCodeDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in errorCodeDataGridUC.errorCodeDataGrid.Columns)
+                    foreach (DataGridColumn column in errorCodeDataGridUC.errorCodeDataGrid.Columns)
                     {
                         // Sorting while an add is open would reorder the view and move CurrentItem
                         // away from the row being edited.
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1740,9 +1738,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 4:
                     truckDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in truckDataGridUC.truckDataGrid.Columns)
+                    foreach (DataGridColumn column in truckDataGridUC.truckDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1777,9 +1775,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 5:
                     vesselDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in vesselDataGridUC.vesselDataGrid.Columns)
+                    foreach (DataGridColumn column in vesselDataGridUC.vesselDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1815,9 +1813,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 6:
                     depotDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in depotDataGridUC.depotDataGrid.Columns)
+                    foreach (DataGridColumn column in depotDataGridUC.depotDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1853,9 +1851,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 7:
                     customerDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in customerDataGridUC.customerDataGrid.Columns)
+                    foreach (DataGridColumn column in customerDataGridUC.customerDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1890,9 +1888,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     break;
                 case 8:
                     haulierDataGridUC.IsEditingRow = isEnabled;
-                    foreach (DataGridColumn dtgr in haulierDataGridUC.haulierDataGrid.Columns)
+                    foreach (DataGridColumn column in haulierDataGridUC.haulierDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -1927,9 +1925,9 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                 case 9:
                     userDataGridUC.IsEditingRow = isEnabled;
 
-                    foreach (DataGridColumn dtgr in userDataGridUC.userDataGrid.Columns)
+                    foreach (DataGridColumn column in userDataGridUC.userDataGrid.Columns)
                     {
-                        dtgr.CanUserSort = !isEnabled;
+                        column.CanUserSort = !isEnabled;
                     }
 
                     generalTab.IsEnabled = !isEnabled;
@@ -2181,16 +2179,16 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
             }
         }
         /// <summary>
-        /// Despite the name, true disables the listed tabs and false enables them. Customers and
+        /// True disables the listed tabs and false enables them. Customers and
         /// hauliers are not affected.
         /// </summary>
-        public void disableDataTabs(bool isEnabled)
+        public void disableDataTabs(bool disable)
         {
-            errorsTab.IsEnabled = !isEnabled;
-            trucksTab.IsEnabled = !isEnabled;
-            vesselsTab.IsEnabled = !isEnabled;
-            depotsTab.IsEnabled = !isEnabled;
-            usersTab.IsEnabled = !isEnabled;
+            errorsTab.IsEnabled = !disable;
+            trucksTab.IsEnabled = !disable;
+            vesselsTab.IsEnabled = !disable;
+            depotsTab.IsEnabled = !disable;
+            usersTab.IsEnabled = !disable;
         }
 
         public System.Windows.Media.ImageSource ImageSource_FromFile(string strFullyQualifiedFilename)
@@ -2917,7 +2915,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 
         internal bool CanSave_Helper()
         {
-            bool hdasChanged = false;
+            bool hasChanged = false;
 
             int tabindx = preferenceTabs.SelectedIndex;
             switch (tabindx)
@@ -2928,55 +2926,55 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // changed.
                     if ((this.errorCodeDataGridUC.errorCodeDataGrid.SelectedIndex != -1) && this.errorCodeEdit.Save_Helper())
                     {
-                        // Force update of bingings
+                        // Force update of bindings
                         this.errorCodeEdit.errorCodeDescription.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
-                        hdasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
+                        hasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
                     }
                     break;
                 case 4:
                     if ((this.truckDataGridUC.truckDataGrid.SelectedIndex != -1) && this.truckEdit.Save_Helper())
                     {
-                        hdasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
+                        hasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
                     }
                     break;
                 case 5:
                     if ((this.vesselDataGridUC.vesselDataGrid.SelectedIndex != -1) && this.vesselEdit.Save_Helper())
                     {
-                        hdasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
+                        hasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 6:
                     // Depots validate with false here. Save_Helper passes true for the same tab.
                     if ((this.depotDataGridUC.depotDataGrid.SelectedIndex != -1) && this.depotEdit.Save_Helper(false))
                     {
-                        hdasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
+                        hasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
                     }
                     else
                     {
-                        hdasChanged = false;
+                        hasChanged = false;
                     }
                     break;
                 case 7:
                     if ((this.customerDataGridUC.customerDataGrid.SelectedIndex != -1) && this.customerEdit.Save_Helper())
                     {
-                        hdasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
+                        hasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 8:
                     if ((this.haulierDataGridUC.haulierDataGrid.SelectedIndex != -1) && this.haulierEdit.Save_Helper(false))
                     {
-                        hdasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
+                        hasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 9:
                     if ((this.userDataGridUC.userDataGrid.SelectedIndex != -1) && this.userEdit.Save_Helper())
                     {
-                        hdasChanged = ((User)usersView.CurrentItem).HasChanges;
+                        hasChanged = ((User)usersView.CurrentItem).HasChanges;
                     }
                     break;
             }
-            return hdasChanged;
+            return hasChanged;
         }
         /// <summary>
         /// Same selection and HasChanges test as CanSave_Helper, but without running the edit
@@ -2984,7 +2982,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
         /// </summary>
         internal bool HasChanges_Helper()
         {
-            bool hdasChanged = false;
+            bool hasChanged = false;
 
             int tabindx = preferenceTabs.SelectedIndex;
             switch (tabindx)
@@ -2994,47 +2992,47 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
                     // then never attempted.
                     if ((this.errorCodeDataGridUC.errorCodeDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
+                        hasChanged = ((ErrorCode)ErrorCodesView.CurrentItem).HasChanges;
                     }
                     break;
                 case 4:
                     if ((this.truckDataGridUC.truckDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
+                        hasChanged = ((Truck)TrucksView.CurrentItem).HasChanges;
                     }
                     break;
                 case 5:
                     if ((this.vesselDataGridUC.vesselDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
+                        hasChanged = ((Vessel)VesselsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 6:
                     if ((this.depotDataGridUC.depotDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
+                        hasChanged = ((Depot)DepotsView.CurrentItem).HasChanges;
                     }
                     break;
                 case 7:
                     if ((this.customerDataGridUC.customerDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
+                        hasChanged = ((Customer)CustomersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 8:
                     if ((this.haulierDataGridUC.haulierDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
+                        hasChanged = ((Haulier)HauliersView.CurrentItem).HasChanges;
                     }
                     break;
                 case 9:
                     if ((this.userDataGridUC.userDataGrid.SelectedIndex != -1))
                     {
-                        hdasChanged = ((User)usersView.CurrentItem).HasChanges;
+                        hasChanged = ((User)usersView.CurrentItem).HasChanges;
                     }
                     break;
             }
-            return hdasChanged;
+            return hasChanged;
         }
     }
 }
