@@ -27,7 +27,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
         /// Filled on the worker thread and read only after the worker completes, so it is never
         /// touched by both threads at once.
         /// </summary>
-        ObservableCollection<Customer> c = null;
+        ObservableCollection<Customer> customers = null;
 
         /// <summary>
         /// Constructor to initialise UI.
@@ -52,7 +52,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
                 if(e.Error != null)
                     MessageBoxHelper.ShowOk(Page.Mlf, "Customers could not be loaded." + System.Environment.NewLine + System.Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 Page.CustomersViewSource = ((CollectionViewSource)(Page.Resources["CustomersViewSource"]));
-                Page.CustomersViewSource.Source = c;
+                Page.CustomersViewSource.Source = customers;
                 // The default view is fetched only after the source is set, so the filter refresh
                 // later acts on the view that holds the loaded customers.
                 Page.CustomersView = CollectionViewSource.GetDefaultView(Page.customerDataGridUC.ItemsSource) as ListCollectionView;
@@ -72,7 +72,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
             // No UI objects are touched here because this runs off the UI thread.
             if(Page != null) {
                 CustomerService service = new CustomerService(true);
-                c = service.GetCustomers(true);
+                customers = service.GetCustomers(true);
             }
         }
 

@@ -29,7 +29,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
         MainLauncherForm mlf = null;
 
         BackgroundWorker bw;
-        ObservableCollection<Depot> d = null;
+        ObservableCollection<Depot> depots = null;
 
         public DepotEdit() {
             InitializeComponent();
@@ -50,7 +50,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
                 if(e.Error != null)
                     MessageBoxHelper.ShowOk(page.Mlf, "Depots could not be loaded." + System.Environment.NewLine + System.Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.DepotsViewSource = ((CollectionViewSource)(page.Resources["DepotsViewSource"]));
-                page.DepotsViewSource.Source = d;
+                page.DepotsViewSource.Source = depots;
 
                 // The default view is fetched after the source is set so that filter refreshes act
                 // on the loaded depots.
@@ -69,7 +69,7 @@ namespace LanviTia.SolviNia.UI.UserControls {
         void bw_DoWork(object sender, DoWorkEventArgs e) {
             if(page != null) {
                 DepotService service = new DepotService(true);
-                d = service.GetDepots(true);
+                depots = service.GetDepots(true);
             }
         }
 

@@ -24,7 +24,7 @@ namespace LanviTia.SolviNia.UI.UserControls
     {
         private PreferencePage page = null;
         private MainLauncherForm mlf = null;
-        private ObservableCollection<ErrorCode> ocec = null;
+        private ObservableCollection<ErrorCode> errorCodes = null;
         BackgroundWorker bw;
         public ErrorCodeEdit()
         {
@@ -49,7 +49,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 if (e.Error != null)
                     MessageBoxHelper.ShowOk(page.Mlf, "Error codes could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.ErrorCodesViewSource = (CollectionViewSource)page.Resources["ErrorCodesViewSource"];
-                page.ErrorCodesViewSource.Source = ocec;
+                page.ErrorCodesViewSource.Source = errorCodes;
 
                 // The views are read only after Source is assigned, because before that the grid's
                 // ItemsSource has no loaded collection behind it.
@@ -62,7 +62,7 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
 
         /// <summary>
-        /// Runs off the UI thread. It only fills ocec and leaves all control access to the
+        /// Runs off the UI thread. It only fills errorCodes and leaves all control access to the
         /// completed handler.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
@@ -72,7 +72,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 ErrorCodeService ecs = new ErrorCodeService(true);
                 // The true argument includes deleted records, so the Deleted and Both filters have
                 // data to show.
-                ocec = ecs.GetErrorCodes(true);
+                errorCodes = ecs.GetErrorCodes(true);
             }
         }
 

@@ -22,7 +22,7 @@ namespace LanviTia.SolviNia.UI.UserControls
         /// is loaded.
         /// </summary>
         public UI.Forms.Pages.PreferencePage Page { get; set; }
-        private ObservableCollection<Haulier> h = null;
+        private ObservableCollection<Haulier> hauliers = null;
         BackgroundWorker bw;
 
         public HaulierEdit()
@@ -40,7 +40,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 if (e.Error != null)
                     MessageBoxHelper.ShowOk(Page.Mlf, "Hauliers could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 Page.HauliersViewSource = (CollectionViewSource)Page.Resources["HauliersViewSource"];
-                Page.HauliersViewSource.Source = h;
+                Page.HauliersViewSource.Source = hauliers;
 
                 Page.HauliersView = CollectionViewSource.GetDefaultView(Page.haulierDataGridUC.ItemsSource) as ListCollectionView;
                 Page.haulierDataGridUC.View = CollectionViewSource.GetDefaultView(Page.haulierDataGridUC.haulierDataGrid.ItemsSource) as ListCollectionView;
@@ -56,7 +56,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             {
                 HaulierService hs = new HaulierService(true);
                 // The true argument includes deleted hauliers for the Deleted and Both filters.
-                h = hs.GetHauliers(true);
+                hauliers = hs.GetHauliers(true);
             }
         }
 

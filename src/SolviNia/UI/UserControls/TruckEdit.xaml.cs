@@ -36,7 +36,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 if (e.Error != null)
                     MessageBoxHelper.ShowOk(page.Mlf, "Trucks could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.TrucksViewSource = ((CollectionViewSource)(page.Resources["TrucksViewSource"]));
-                page.TrucksViewSource.Source = t;
+                page.TrucksViewSource.Source = trucks;
                 // TrucksView must be reassigned after Source changes, because the default view
                 // belongs to the new collection.
                 page.TrucksView = CollectionViewSource.GetDefaultView(page.truckDataGridUC.ItemsSource) as ListCollectionView;
@@ -48,7 +48,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             Mouse.OverrideCursor = null;
         }
         /// <summary>
-        /// Fetches trucks off the UI thread; t is read only in the completion handler, after this
+        /// Fetches trucks off the UI thread; the list is read only in the completion handler, after this
         /// has finished.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
@@ -56,14 +56,14 @@ namespace LanviTia.SolviNia.UI.UserControls
             if (page != null)
             {
                 TruckService truckService = new TruckService(true);
-                t = truckService.GetTrucks(true);
+                trucks = truckService.GetTrucks(true);
             }
         }
         #endregion
         #region Page
         private PreferencePage page = null;
         private MainLauncherForm mlf = null;
-        private ObservableCollection<Truck> t = null;
+        private ObservableCollection<Truck> trucks = null;
         public TruckEdit()
         {
             InitializeComponent();

@@ -32,7 +32,7 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
 
         MainLauncherForm mlf = null;
-        ObservableCollection<Vessel> v = null;
+        ObservableCollection<Vessel> vessels = null;
         BackgroundWorker bw;
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -44,7 +44,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 // The list is only handed to the page here, on the UI thread; setting the view
                 // source from DoWork would touch UI objects from the worker thread.
                 this.page.VesselsViewSource = (CollectionViewSource)page.Resources["VesselsViewSource"];
-                this.page.VesselsViewSource.Source = v;
+                this.page.VesselsViewSource.Source = vessels;
 
                 // Default views are read after Source is set so they wrap the new list; the radio
                 // button handlers refresh this VesselsView to apply the active, deleted or both
@@ -61,12 +61,12 @@ namespace LanviTia.SolviNia.UI.UserControls
 
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Only loads for a PreferencePage host; the result is left in the field v and
+            // Only loads for a PreferencePage host; the result is left in the field vessels and
             // published in bw_RunWorkerCompleted.
             if (this.page != null)
             {
                 VesselService vesselService = new VesselService(true);
-                v = vesselService.GetVessels(true);
+                vessels = vesselService.GetVessels(true);
             }
 
         }
