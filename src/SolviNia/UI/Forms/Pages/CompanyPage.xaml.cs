@@ -27,18 +27,15 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 		{
 			InitializeComponent( );
 		
-			// The Add command is wired to the Add handlers even though the variable is named
-			// cmdEdit, and cmdAdd below carries Edit. Rename with care: the command, not the
-			// variable, decides the behaviour.
-			CommandBinding cmdEdit = new CommandBinding( GenericCommands.Add );
-			cmdEdit.Executed += cmdAdd_Executed;
-			cmdEdit.CanExecute += cmdAdd_CanExecute;
-			this.CommandBindings.Add( cmdEdit );
-
-			CommandBinding cmdAdd = new CommandBinding( GenericCommands.Edit );
-			cmdAdd.Executed += cmdEdit_Executed;
-			cmdAdd.CanExecute += cmdEdit_CanExecute;
+			CommandBinding cmdAdd = new CommandBinding( GenericCommands.Add );
+			cmdAdd.Executed += cmdAdd_Executed;
+			cmdAdd.CanExecute += cmdAdd_CanExecute;
 			this.CommandBindings.Add( cmdAdd );
+
+			CommandBinding cmdEdit = new CommandBinding( GenericCommands.Edit );
+			cmdEdit.Executed += cmdEdit_Executed;
+			cmdEdit.CanExecute += cmdEdit_CanExecute;
+			this.CommandBindings.Add( cmdEdit );
 
 			CommandBinding cmdSave = new CommandBinding( GenericCommands.Save );
 			cmdSave.Executed += cmdSave_Executed;
