@@ -272,7 +272,7 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">Event Arguments which generated</param>
         private void email_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            bool autoCompleteOpen = this.dgEmailAutoComplete.Visibility == Visibility.Visible ? true : false;
+            bool autoCompleteOpen = this.dgEmailAutoComplete.Visibility == Visibility.Visible;
 
             if ((e.Key == Key.Down || e.Key == Key.Up) & autoCompleteOpen)
             {
@@ -303,7 +303,7 @@ namespace LanviTia.SolviNia.UI.Forms
                 {
                     this.inhibitTextChange = true;
                     this.email.Text = ((User)this.dgEmailAutoComplete.SelectedItem).Email;
-                    this.email.Select(this.email.Text.ToString().Length, 0);
+                    this.email.Select(this.email.Text.Length, 0);
                 }
 
                 e.Handled = true;

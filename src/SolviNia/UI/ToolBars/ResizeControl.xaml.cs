@@ -19,7 +19,7 @@ namespace LanviTia.SolviNia.UI.ToolBars
 			uiScaleSlider.ValueChanged += uiScaleSlider_ValueChanged;
 			// The default scale is stored as a fraction, so 1.5 shows as 150%; the format "###"
 			// drops any decimals.
-			uiScaleSlider.ToolTip = String.Format("Screen scale factor 67% - 300%. Right click mouse to reset to {0:###}%.",((decimal)(Properties.Settings.Default.DefaultWindowScale * 100)));
+			uiScaleSlider.ToolTip = String.Format("Screen scale factor 67% - 300%. Right click mouse to reset to {0:###}%.", Properties.Settings.Default.DefaultWindowScale * 100);
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             valid = false;
             // mainWindow and company are static and captured on the UI thread here, because the
             // worker thread cannot walk the visual tree or read DataContext.
-            mainWindow = (MainLauncherForm)VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
+            mainWindow = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
             company = DataContext as Company;
             MessageBoxHelper.ShowOk(mainWindow, "Please wait while the SMTP information is verified.", MessageBoxType.Wait, 2000);
             bw.RunWorkerAsync();

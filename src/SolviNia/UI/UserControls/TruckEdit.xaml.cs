@@ -75,7 +75,7 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             // Inside a PreferencePage the fleet is loaded; otherwise the control sits in the
             // launcher wizard and only mlf is used for key handling.
-            page = (PreferencePage)VisualTreeHelpers.FindAncestor<PreferencePage>(this);
+            page = VisualTreeHelpers.FindAncestor<PreferencePage>(this);
             if (page != null)
             {
                 page.disableDataTabs(true);
@@ -85,7 +85,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                     bw.RunWorkerAsync();
             }
             else
-                mlf = (MainLauncherForm)VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
+                mlf = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
         }
         #endregion
         #region Helper
