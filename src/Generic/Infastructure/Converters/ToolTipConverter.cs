@@ -14,10 +14,8 @@ namespace LanviTia.Generic.Infastructure.Converters
         public object Convert(object[] values, Type targetType,
                               object parameter, System.Globalization.CultureInfo culture)
         {
-            string toolTip = values[0]?.ToString() + System.Environment.NewLine +
+            return values[0]?.ToString() + System.Environment.NewLine +
                                          "Error: " + values[1]?.ToString();
-
-            return toolTip;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes,

@@ -152,14 +152,13 @@ namespace LanviTia.Generic.Infastructure.UserControls
         {
             // Blank fields are checked directly as well as through HasError, since a binding that
             // never updated reports no error.
-            bool status = !password.GetBindingExpression(PasswordBoxAssistant.BoundPassword).HasError
+            return !password.GetBindingExpression(PasswordBoxAssistant.BoundPassword).HasError
                 && !string.IsNullOrEmpty(password.Password)
                 && !confirmPassword.GetBindingExpression(PasswordBoxAssistant.BoundPassword).HasError
                 && !passwordHint.GetBindingExpression(TextBox.TextProperty).HasError
                 && !string.IsNullOrEmpty(passwordHint.Text)
                 && !PasswordChanged
                 && userNameUC.Save_Helper();
-            return status;
         }
 
         private void Hyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)

@@ -38,7 +38,6 @@ namespace LanviTia.Generic.Infastructure.UserControls
 
         private void name_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            cTextBox tmp = sender as cTextBox;
             // Typed text may hold English letters, whitespace, hyphens and apostrophes; anything
             // else is beeped and dropped.
             Regex regex = new Regex("^[A-Za-z\\s\\-\\']*$");
@@ -51,7 +50,6 @@ namespace LanviTia.Generic.Infastructure.UserControls
 
         private void name_PreviewDrop(object sender, DragEventArgs e)
         {
-            cTextBox tmp = sender as cTextBox;
             object data = e.Data.GetData(DataFormats.Text);
             // Non-text data converts to an empty string, which matches, so such drops go through.
             // Dropped names take the same characters as typed ones.
@@ -85,7 +83,6 @@ namespace LanviTia.Generic.Infastructure.UserControls
 
         private void email_PreviewDrop(object sender, DragEventArgs e)
         {
-            cTextBox tmp = sender as cTextBox;
             object data = e.Data.GetData(DataFormats.Text);
             Regex regex = new Regex("^([\\w-\\.'!#$%&*/=+?^{|}~]+)@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.)|(([\\w-]+\\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\\]?)$");
             if (!regex.IsMatch(Convert.ToString(data)))

@@ -356,7 +356,6 @@ namespace LanviTia.SolviNia.UI.Forms
             ListCollectionView result = CollectionViewSource.GetDefaultView(this.dgEmailAutoComplete.ItemsSource) as ListCollectionView;
             bool isLoginSuccessful = false;
             PasswordHelper passwordHelper = new PasswordHelper();
-            string errorMessage = string.Empty;
             foreach (User c in result)
             {
                 passwordHelper.EncryptedPassword = c.Password;

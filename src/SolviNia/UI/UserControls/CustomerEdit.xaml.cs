@@ -136,12 +136,9 @@ namespace LanviTia.SolviNia.UI.UserControls {
         /// error.
         /// </summary>
         public bool Save_Helper() {
-            bool success = !custNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError
+            return !custNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError
                                 && !string.IsNullOrEmpty(custName.Text)
                                 && !custName.GetBindingExpression(TextBox.TextProperty).HasError;
-
-
-            return success;
         }
 
         private void rbActiveCustomers_Checked(object sender, RoutedEventArgs e) {

@@ -101,10 +101,8 @@ namespace LanviTia.SolviNia.UI.UserControls
         /// </summary>
         public bool Save_Helper()
         {
-            bool result = (!cboErrorNumber.GetBindingExpression(Selector.SelectedValueProperty).HasError && (ErrorDescription)cboErrorNumber.SelectedValue != ErrorDescription.NoError
+            return (!cboErrorNumber.GetBindingExpression(Selector.SelectedValueProperty).HasError && (ErrorDescription)cboErrorNumber.SelectedValue != ErrorDescription.NoError
                          && !errorCodeDescription.GetBindingExpression(TextBox.TextProperty).HasError && !string.IsNullOrEmpty(errorCodeDescription.Text));
-
-            return result;
         }
 
         private void rbActiveErrorCodes_Checked(object sender, RoutedEventArgs e)

@@ -91,10 +91,9 @@ namespace LanviTia.SolviNia.UI.UserControls
         #region Helper
         public bool Save_Helper()
         {
-            bool valid = !tankerIdNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError &&
+            return !tankerIdNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError &&
                          !String.IsNullOrEmpty(regNumber.Text) &&
                          !regNumber.GetBindingExpression(TextBox.TextProperty).HasError;
-            return valid;
         }
         #endregion
         #region RadioButtons
@@ -157,7 +156,6 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
         private void regNumber_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            cTextBox cTB = sender as cTextBox;
             // Matches each typed fragment, so only letters and digits reach the box.
             Regex regex = new Regex("^[a-zA-Z0-9]*$");
             if (!regex.IsMatch(e.Text))
@@ -168,7 +166,6 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
         private void regNumber_PreviewDrop(object sender, DragEventArgs e)
         {
-            cTextBox cTB = sender as cTextBox;
             object text = e.Data.GetData(DataFormats.Text);
             Regex regex = new Regex("^[a-zA-Z0-9]*$");
             // Non-text data converts to an empty string, which matches, so the box ignores such drops.

@@ -97,11 +97,10 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             // Valid only when both required fields have no binding error and are not empty;
             // Capacity is not checked.
-            bool isOk = !transshipTankerId.GetBindingExpression(Xceed.Wpf.Toolkit.IntegerUpDown.ValueProperty).HasError &&
+            return !transshipTankerId.GetBindingExpression(Xceed.Wpf.Toolkit.IntegerUpDown.ValueProperty).HasError &&
                                    !string.IsNullOrEmpty(transshipTankerId.Text) &&
                                    !vesselName.GetBindingExpression(cTextBox.TextProperty).HasError && 
                                     !string.IsNullOrEmpty(vesselName.Text) ;
-            return isOk;
         }
 
         private void rbActiveVessels_Checked(object sender, RoutedEventArgs e)

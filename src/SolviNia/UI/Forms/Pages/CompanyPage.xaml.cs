@@ -188,8 +188,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 					CompanyService companyService = new CompanyService( true );
 					// The service result counts as success when it is 0 or more; -1 or less means
 					// failure. The raw value is written to companyEdit.saved.
-					int success_flag = -1;
-					success_flag = companyService.Save( this.DataContext as Company );
+					int success_flag = companyService.Save( this.DataContext as Company );
                     companyEdit.saved.Text = success_flag.ToString();
 
 					if(success_flag > -1)
