@@ -14,8 +14,7 @@ namespace LanviTia.SolviNia.UI.Validation
         {
             if (value != null)
             {
-                string companyName;
-                companyName = BindingHelper.GetBoundValue(value) as string;
+                string companyName = BindingHelper.GetBoundValue(value) as string;
 
                 // A bound value that is not a string gives null through the cast and fails as
                 // missing.

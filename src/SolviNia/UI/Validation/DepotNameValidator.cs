@@ -13,8 +13,7 @@ namespace LanviTia.SolviNia.UI.Validation
         {
             if (value != null)
             {
-                string depotName;
-                depotName = BindingHelper.GetBoundValue(value) as string;
+                string depotName = BindingHelper.GetBoundValue(value) as string;
                 // A non-string bound value casts to null and counts as missing.
                 if (string.IsNullOrEmpty(depotName))
                 {

@@ -13,8 +13,7 @@ namespace LanviTia.SolviNia.UI.Validation
         {
             if (value != null)
             {
-                string emailDisclaimer;
-                emailDisclaimer = BindingHelper.GetBoundValue(value) as string;
+                string emailDisclaimer = BindingHelper.GetBoundValue(value) as string;
                 // A non-string bound value casts to null and fails as missing.
                 if (string.IsNullOrEmpty(emailDisclaimer))
                 {

@@ -14,15 +14,14 @@ namespace LanviTia.SolviNia.UI.Validation
         {
             if (value != null)
             {
-                string ErrorDesc;
-                ErrorDesc = BindingHelper.GetBoundValue(value) as string;
-                if (string.IsNullOrEmpty(ErrorDesc))
+                string errorDescription = BindingHelper.GetBoundValue(value) as string;
+                if (string.IsNullOrEmpty(errorDescription))
                 {
                     return new ValidationResult(false,"Error Code description required.");
                 }
                 // At 61 characters the value stays valid and the beep is the only signal, so no
                 // error message is shown.
-                if (ErrorDesc.Length > 60)
+                if (errorDescription.Length > 60)
                 {
                     SystemSounds.Beep.Play();
                     return new ValidationResult(true, null);

@@ -14,8 +14,7 @@ namespace LanviTia.SolviNia.UI.Validation
         {
             if (value != null)
             {
-                string regNumber;
-                regNumber = BindingHelper.GetBoundValue(value) as string;
+                string regNumber = BindingHelper.GetBoundValue(value) as string;
 
                 // A non-string bound value casts to null and fails here with a beep.
                 if (string.IsNullOrEmpty(regNumber))
