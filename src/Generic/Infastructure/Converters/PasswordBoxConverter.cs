@@ -14,15 +14,15 @@ namespace LanviTia.Generic.Infastructure.Converters
         public object Convert(object value, Type targetType, object parameter,
         System.Globalization.CultureInfo culture)
         {
-            string strEncryptPassword = string.Empty;
+            string decryptedPassword = string.Empty;
 
             if (value != null)
             {
                 LanviTia.Generic.Business.Model.PasswordHelper passwordHelper = new LanviTia.Generic.Business.Model.PasswordHelper();
                 passwordHelper.EncryptedPassword = value.ToString();
-                strEncryptPassword = passwordHelper.DecryptWithByteArray();
+                decryptedPassword = passwordHelper.DecryptWithByteArray();
             }
-            return strEncryptPassword;
+            return decryptedPassword;
         }
 
         /// <summary>

@@ -201,9 +201,9 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">The <see cref="FilterEventArgs"/> instance containing the event data.</param>
         private void CollectionViewSource_Filter(object sender, FilterEventArgs e)
         {
-            User c = e.Item as User;
+            User user = e.Item as User;
 
-            if (!string.IsNullOrEmpty(this.email.Text) && c.Email.StartsWith(this.email.Text, StringComparison.InvariantCultureIgnoreCase) 
+            if (!string.IsNullOrEmpty(this.email.Text) && user.Email.StartsWith(this.email.Text, StringComparison.InvariantCultureIgnoreCase) 
                 && this.maxViewCount < 10 && !(this.email.Text.Length < this.email.Threshold))
             {
                 this.maxViewCount++;
@@ -356,12 +356,12 @@ namespace LanviTia.SolviNia.UI.Forms
             ListCollectionView result = CollectionViewSource.GetDefaultView(this.dgEmailAutoComplete.ItemsSource) as ListCollectionView;
             bool isLoginSuccessful = false;
             PasswordHelper passwordHelper = new PasswordHelper();
-            foreach (User c in result)
+            foreach (User user in result)
             {
-                passwordHelper.EncryptedPassword = c.Password;
-                if (c.Email.Equals(this.email.Text, StringComparison.Ordinal)
+                passwordHelper.EncryptedPassword = user.Password;
+                if (user.Email.Equals(this.email.Text, StringComparison.Ordinal)
                     && passwordHelper.DecryptWithByteArray().Equals(this.password.Password, StringComparison.Ordinal)
-                    && !c.IsDeleted)
+                    && !user.IsDeleted)
                 {
                     isLoginSuccessful = true;
                     break;

@@ -35,7 +35,7 @@ namespace LanviTia.SolviNia.UI.UserControls
 	public partial class WebEdit : UserControl
 	{
 		[DllImport("wininet.dll")]
-		private extern static bool InternetGetConnectedState(out int Description, int ReservedValue);
+		private extern static bool InternetGetConnectedState(out int flags, int reserved);
 
 		public WebEdit()
 		{
@@ -114,9 +114,9 @@ namespace LanviTia.SolviNia.UI.UserControls
 		private async Task verifyWebAddress()
 		{
 			MainLauncherForm mainWindow = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
-			int Desc;
+			int flags;
 			// With no connection the call is skipped and the verified flag is left as it is.
-			if (InternetGetConnectedState(out Desc, 0))
+			if (InternetGetConnectedState(out flags, 0))
 			{
 				// The control and password editor stay disabled until the finally block, so a
 				// second test cannot start while this call is pending.
@@ -203,9 +203,9 @@ namespace LanviTia.SolviNia.UI.UserControls
 		private async Task verifyReloadUpdateAddress()
 		{
 			MainLauncherForm mainWindow = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
-			int Desc;
+			int flags;
 			// With no connection the call is skipped and the verified flag is left as it is.
-			if (InternetGetConnectedState(out Desc, 0))
+			if (InternetGetConnectedState(out flags, 0))
 			{
 				this.IsEnabled = false;
 				reloadUpdatePasswordEdit.EditAddMode_Helper(false);
