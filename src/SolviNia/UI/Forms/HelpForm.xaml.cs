@@ -9,15 +9,15 @@ namespace LanviTia.SolviNia.UI.Forms
     public partial class HelpForm : Window
     {
         /// <summary>
-        /// Performs the first time navigate
+        /// Set once the first navigation has shown the form
         /// </summary>
-        private bool showForm;
+        private bool formShown;
 
 
         public HelpForm()
         {
             InitializeComponent();
-            showForm = false;
+            formShown = false;
         }
 
         /// <summary>
@@ -55,10 +55,10 @@ namespace LanviTia.SolviNia.UI.Forms
                 this.Visibility = Visibility.Visible;
             }
 
-            if (!this.showForm)
+            if (!this.formShown)
             {
                 this.Show();
-                this.showForm = true;
+                this.formShown = true;
             }
             else
             {
