@@ -38,7 +38,7 @@ namespace LanviTia.SolviNia.UI.Forms
         private MainLauncherForm mainLauncherForm;
 
         /// <summary>
-        /// The win sysyte command
+        /// The window system command message
         /// </summary>
         private const int WM_SYSCOMMAND = 0x0112;
 
@@ -75,7 +75,7 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Set focus to the name text box
+            // Set focus to the email text box
             this.email.Focus();
             Keyboard.Focus(this.email);
         }
