@@ -38,7 +38,7 @@ namespace LanviTia.SolviNia.UI.Forms
         private MainLauncherForm mainLauncherForm;
 
         /// <summary>
-        /// The win sysyte command
+        /// The window system command message
         /// </summary>
         private const int WM_SYSCOMMAND = 0x0112;
 
@@ -75,7 +75,7 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Set focus to the name text box
+            // Set focus to the email text box
             this.email.Focus();
             Keyboard.Focus(this.email);
         }
@@ -201,9 +201,9 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">The <see cref="FilterEventArgs"/> instance containing the event data.</param>
         private void CollectionViewSource_Filter(object sender, FilterEventArgs e)
         {
-            User c = e.Item as User;
+            User user = e.Item as User;
 
-            if (!string.IsNullOrEmpty(this.email.Text) && c.Email.StartsWith(this.email.Text, StringComparison.InvariantCultureIgnoreCase) 
+            if (!string.IsNullOrEmpty(this.email.Text) && user.Email.StartsWith(this.email.Text, StringComparison.InvariantCultureIgnoreCase) 
                 && this.maxViewCount < 10 && !(this.email.Text.Length < this.email.Threshold))
             {
                 this.maxViewCount++;
@@ -272,7 +272,7 @@ namespace LanviTia.SolviNia.UI.Forms
         /// <param name="e">Event Arguments which generated</param>
         private void email_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            bool autoCompleteOpen = this.dgEmailAutoComplete.Visibility == Visibility.Visible ? true : false;
+            bool autoCompleteOpen = this.dgEmailAutoComplete.Visibility == Visibility.Visible;
 
             if ((e.Key == Key.Down || e.Key == Key.Up) & autoCompleteOpen)
             {
@@ -303,7 +303,7 @@ namespace LanviTia.SolviNia.UI.Forms
                 {
                     this.inhibitTextChange = true;
                     this.email.Text = ((User)this.dgEmailAutoComplete.SelectedItem).Email;
-                    this.email.Select(this.email.Text.ToString().Length, 0);
+                    this.email.Select(this.email.Text.Length, 0);
                 }
 
                 e.Handled = true;
@@ -356,13 +356,12 @@ namespace LanviTia.SolviNia.UI.Forms
             ListCollectionView result = CollectionViewSource.GetDefaultView(this.dgEmailAutoComplete.ItemsSource) as ListCollectionView;
             bool isLoginSuccessful = false;
             PasswordHelper passwordHelper = new PasswordHelper();
-            string errorMessage = string.Empty;
-            foreach (User c in result)
+            foreach (User user in result)
             {
-                passwordHelper.EncryptedPassword = c.Password;
-                if (c.Email.Equals(this.email.Text, StringComparison.Ordinal)
+                passwordHelper.EncryptedPassword = user.Password;
+                if (user.Email.Equals(this.email.Text, StringComparison.Ordinal)
                     && passwordHelper.DecryptWithByteArray().Equals(this.password.Password, StringComparison.Ordinal)
-                    && !c.IsDeleted)
+                    && !user.IsDeleted)
                 {
                     isLoginSuccessful = true;
                     break;

@@ -36,7 +36,7 @@ namespace LanviTia.SolviNia.UI.UserControls
                 if (e.Error != null)
                     MessageBoxHelper.ShowOk(page.Mlf, "Trucks could not be loaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, LanviTia.Generic.Infastructure.Forms.MessageBoxType.Warning);
                 page.TrucksViewSource = ((CollectionViewSource)(page.Resources["TrucksViewSource"]));
-                page.TrucksViewSource.Source = t;
+                page.TrucksViewSource.Source = trucks;
                 // TrucksView must be reassigned after Source changes, because the default view
                 // belongs to the new collection.
                 page.TrucksView = CollectionViewSource.GetDefaultView(page.truckDataGridUC.ItemsSource) as ListCollectionView;
@@ -48,7 +48,7 @@ namespace LanviTia.SolviNia.UI.UserControls
             Mouse.OverrideCursor = null;
         }
         /// <summary>
-        /// Fetches trucks off the UI thread; t is read only in the completion handler, after this
+        /// Fetches trucks off the UI thread; the list is read only in the completion handler, after this
         /// has finished.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
@@ -56,14 +56,14 @@ namespace LanviTia.SolviNia.UI.UserControls
             if (page != null)
             {
                 TruckService truckService = new TruckService(true);
-                t = truckService.GetTrucks(true);
+                trucks = truckService.GetTrucks(true);
             }
         }
         #endregion
         #region Page
         private PreferencePage page = null;
         private MainLauncherForm mlf = null;
-        private ObservableCollection<Truck> t = null;
+        private ObservableCollection<Truck> trucks = null;
         public TruckEdit()
         {
             InitializeComponent();
@@ -75,7 +75,7 @@ namespace LanviTia.SolviNia.UI.UserControls
         {
             // Inside a PreferencePage the fleet is loaded; otherwise the control sits in the
             // launcher wizard and only mlf is used for key handling.
-            page = (PreferencePage)VisualTreeHelpers.FindAncestor<PreferencePage>(this);
+            page = VisualTreeHelpers.FindAncestor<PreferencePage>(this);
             if (page != null)
             {
                 page.disableDataTabs(true);
@@ -85,16 +85,15 @@ namespace LanviTia.SolviNia.UI.UserControls
                     bw.RunWorkerAsync();
             }
             else
-                mlf = (MainLauncherForm)VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
+                mlf = VisualTreeHelpers.FindAncestor<MainLauncherForm>(this);
         }
         #endregion
         #region Helper
         public bool Save_Helper()
         {
-            bool valid = !tankerIdNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError &&
+            return !tankerIdNumber.GetBindingExpression(IntegerUpDown.ValueProperty).HasError &&
                          !String.IsNullOrEmpty(regNumber.Text) &&
                          !regNumber.GetBindingExpression(TextBox.TextProperty).HasError;
-            return valid;
         }
         #endregion
         #region RadioButtons
@@ -157,7 +156,6 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
         private void regNumber_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            cTextBox cTB = sender as cTextBox;
             // Matches each typed fragment, so only letters and digits reach the box.
             Regex regex = new Regex("^[a-zA-Z0-9]*$");
             if (!regex.IsMatch(e.Text))
@@ -168,7 +166,6 @@ namespace LanviTia.SolviNia.UI.UserControls
         }
         private void regNumber_PreviewDrop(object sender, DragEventArgs e)
         {
-            cTextBox cTB = sender as cTextBox;
             object text = e.Data.GetData(DataFormats.Text);
             Regex regex = new Regex("^[a-zA-Z0-9]*$");
             // Non-text data converts to an empty string, which matches, so the box ignores such drops.

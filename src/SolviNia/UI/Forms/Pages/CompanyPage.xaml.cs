@@ -27,18 +27,15 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 		{
 			InitializeComponent( );
 		
-			// The Add command is wired to the Add handlers even though the variable is named
-			// cmdEdit, and cmdAdd below carries Edit. Rename with care: the command, not the
-			// variable, decides the behaviour.
-			CommandBinding cmdEdit = new CommandBinding( GenericCommands.Add );
-			cmdEdit.Executed += cmdAdd_Executed;
-			cmdEdit.CanExecute += cmdAdd_CanExecute;
-			this.CommandBindings.Add( cmdEdit );
-
-			CommandBinding cmdAdd = new CommandBinding( GenericCommands.Edit );
-			cmdAdd.Executed += cmdEdit_Executed;
-			cmdAdd.CanExecute += cmdEdit_CanExecute;
+			CommandBinding cmdAdd = new CommandBinding( GenericCommands.Add );
+			cmdAdd.Executed += cmdAdd_Executed;
+			cmdAdd.CanExecute += cmdAdd_CanExecute;
 			this.CommandBindings.Add( cmdAdd );
+
+			CommandBinding cmdEdit = new CommandBinding( GenericCommands.Edit );
+			cmdEdit.Executed += cmdEdit_Executed;
+			cmdEdit.CanExecute += cmdEdit_CanExecute;
+			this.CommandBindings.Add( cmdEdit );
 
 			CommandBinding cmdSave = new CommandBinding( GenericCommands.Save );
 			cmdSave.Executed += cmdSave_Executed;
@@ -191,8 +188,7 @@ namespace LanviTia.SolviNia.UI.Forms.Pages
 					CompanyService companyService = new CompanyService( true );
 					// The service result counts as success when it is 0 or more; -1 or less means
 					// failure. The raw value is written to companyEdit.saved.
-					int success_flag = -1;
-					success_flag = companyService.Save( this.DataContext as Company );
+					int success_flag = companyService.Save( this.DataContext as Company );
                     companyEdit.saved.Text = success_flag.ToString();
 
 					if(success_flag > -1)
